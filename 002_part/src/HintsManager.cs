@@ -1,0 +1,40 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Shows one random loading hint on the UILabel attached to this same GameObject.
+/// </summary>
+public class HintsManager : MonoBehaviour
+{
+    System.Collections.Generic.List<string> Hints;
+
+    void Start()
+    {
+        Hints = new System.Collections.Generic.List<string>();
+
+        string one = "You can change the way you move Captain Oil from the menu";
+        string two = "Stuck on a hard level? Get some Super Ninjas to help!";
+        string three = "Super Ninjas and removing Ads can be purchased from the store";
+        string four = "You need at least one star to pass a level";
+        string five = "You need 8 stars to open each special level";
+        string six = "Levels 5, 10, 15, 20, 25 and 30 are time based! Make sure you're fast.";
+        string seven = "You need 6 tokens to unlock a new world";
+        string eight = "You collect one token each time you finish a special level";
+
+        Hints.Add(one);
+        Hints.Add(two);
+        Hints.Add(three);
+        Hints.Add(four);
+        Hints.Add(five);
+        Hints.Add(six);
+        Hints.Add(seven);
+        Hints.Add(eight);
+
+        // Random.Range with int arguments leaves out the upper bound, so i always falls in
+        // 0..Count-1.
+        int i = Random.Range(0, Hints.Count);
+
+        this.gameObject.GetComponent<UILabel>().text = Hints[i];
+    }
+
+}

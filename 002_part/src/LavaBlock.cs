@@ -1,0 +1,20 @@
+using UnityEngine;
+using DopplerInteractive.TidyTileMapper;
+
+public class LavaBlock : BlockInfo
+{
+	public LavaBlock(){}
+	void Start () {
+	}
+
+	void Update () {
+		
+	}
+
+	/// <summary>
+	/// Only defers to BlockInfo, so a struck lava block reacts as the base block does.
+	/// </summary>
+	public override void Hit() {
+		base.Hit();
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using DopplerInteractive.TidyTileMapper;
+using DopplerInteractive.TidyTileMapper.Utilities;
+
+public class WoodBlock : BlockInfo {
+
+    BlockLibrary blockLibrary;
+    bool destroyObject;
+    public GameObject child;
+
+	// Use this for initialization
+	protected override void Start()
+    {
+        child = transform.GetChild(0).gameObject;
+        blockLibrary = GameObject.Find("BlockLibrary").GetComponent<BlockLibrary>();
+        base.Start();
+	}
+	
+	// Update is called once per frame
+    void Update() 
+    {
+        // Replacement runs here, swapping a new block into this block's map cell.
+        if (destroyObject)
+        {
+            string oldName = BlocksManager.ChangeName(this.name);
+
+            int xCoord = gameObject.GetComponent<OrientedBlock>().x;
+            int yCoord = gameObject.GetComponent<OrientedBlock>().y;
+
+            BlockMap blockMap = gameObject.GetComponent<OrientedBlock>().blockMap;
+
+            // On the last hit the wood becomes an EmptyBlock with its collider disabled. Otherwise
+            // it is replaced by the block named by BlocksManager.ChangeName.
+            if (this.GetComponent<BlockInfo>().NumberOfHits == "1")
+            {
+                Block emptyBlock = blockLibrary.GetBlockByName("EmptyBlock");
+                Block blockObj = Instantiate(emptyBlock) as Block;
+                blockObj.name = emptyBlock.name;
+
+                BoxCollider box = (BoxCollider)blockObj.gameObject.GetComponent(typeof(BoxCollider));
+                box.enabled = false;
+
+                BlockUtilities.AddBlockToMap(blockMap, blockObj, false, 0, false, xCoord, yCoord, 0, true, true);
+            }
+            else
+            {
+                Block hurtBlock = blockLibrary.GetBlockByName(oldName);
+                Block blockObj = Instantiate(hurtBlock) as Block;
+                blockObj.name = hurtBlock.name;
+                blockObj.gameObject.AddComponent("RockBlock");
+
+                BlockUtilities.AddBlockToMap(blockMap, blockObj, false, 0, false, xCoord, yCoord, 0, true, true);
+            }
+
+        }
+	}
+
+    public override void Hit()
+    {
+		////////////////////////////////
+		//acheivement
+		int woodDestroyed = PlayerPrefs.GetInt("Wood_Destroyed");
+   		woodDestroyed += 1;
+   		PlayerPrefs.SetInt("Wood_Destroyed",woodDestroyed);
+   		// The banners compare GameManager.WoodBlocks, not the stored count, and fire only on an
+   		// exact match with the achievement amount.
+   		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(9).amount)
+        {
+         GameManager.instance.PresentAchievementBanner(9);
+        }
+        
+		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(10).amount)
+        {
+         GameManager.instance.PresentAchievementBanner(10);
+        }        
+        ////////////////////////////////
+		
+        destroyObject = true;
+        base.Hit();
+    }
+}
