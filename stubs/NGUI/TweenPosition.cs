@@ -1,0 +1,13 @@
+// Stands in for NGUI's TweenPosition: tweens its transform's localPosition from `from` to `to`.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from = Vector3.zero;
+    public Vector3 to = Vector3.zero;
+
+    protected override void OnUpdate(float factor)
+    {
+        transform.localPosition = Vector3.Lerp(from, to, factor);
+    }
+}

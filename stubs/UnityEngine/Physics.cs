@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine's physics (not rebuilt): forces change a Rigidbody's velocity and
+// each fixed step moves free bodies by velocity and gravity. Contacts are not detected: whoever
+// plays the physics delivers OnCollisionEnter/OnTriggerEnter with SendMessage. Raycast finds
+// nothing; OverlapSphere returns the colliders whose objects lie within the radius.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    public class Rigidbody : Component
+    {
+        Vector3 speed;
+        bool stepped, moved;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public float mass = 1f;
+
+        public Vector3 velocity { get { return speed; } set { speed = value; stepped = false; } }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
+        }
+        public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force, ForceMode.Force); }
+        public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
+
+        // Pushes away from the explosion, weaker with distance; upwardsModifier lowers the centre.
+        public void AddExplosionForce(float force, Vector3 position, float radius) { AddExplosionForce(force, position, radius, 0f); }
+        public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier)
+        {
+            Vector3 from = position - new Vector3(0, upwardsModifier, 0);
+            Vector3 offset = transform.position - from;
+            float distance = offset.magnitude;
+            if (radius > 0 && distance > radius) return;
+            float falloff = radius > 0 ? 1f - distance / radius : 1f;
+            AddForce(offset.normalized * (force * falloff), ForceMode.Force);
+        }
+
+        // A body that did not move in its last physics step sleeps.
+        public bool IsSleeping() { return stepped && !moved; }
+
+        internal void Simulate(float dt)
+        {
+            if (isKinematic || destroyed) return;
+            if (useGravity) speed += Physics.gravity * dt;
+            Vector3 before = transform.position;
+            if (speed.sqrMagnitude > 0) transform.position = before + speed * dt;
+            moved = (transform.position - before).sqrMagnitude > 1e-12f;
+            stepped = true;
+        }
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public float bounciness;
+        public float dynamicFriction = 0.6f, staticFriction = 0.6f;
+    }
+
+    public class Collider : Component
+    {
+        bool enabledState = true;
+        PhysicMaterial physicMaterial;
+        public bool isTrigger;
+        public bool enabled { get { return enabledState; } set { enabledState = value; } }
+        public PhysicMaterial material
+        {
+            get { return physicMaterial ?? (physicMaterial = new PhysicMaterial { name = gameObject.name + " (Instance)" }); }
+            set { physicMaterial = value; }
+        }
+        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = Vector3.one;
+        public Vector3 center;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+        public Vector3 center;
+    }
+
+    // What Unity hands to OnCollisionEnter; the physics player makes it from the other collider.
+    public class Collision
+    {
+        public Collision(Collider other) { collider = other; }
+        public Collider collider { get; private set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public Rigidbody rigidbody { get { return collider.GetComponent<Rigidbody>(); } }
+        public Vector3 relativeVelocity;
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public float distance;
+        public Collider collider;
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        internal static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = default(RaycastHit);
+            return false;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            var found = new List<Collider>();
+            foreach (GameObject g in Host.SceneObjects())
+                if (g.activeInHierarchy && Vector3.Distance(g.transform.position, position) <= radius)
+                    foreach (Component c in g.components)
+                        if (c is Collider col && col.enabled) found.Add(col);
+            return found.ToArray();
+        }
+
+        public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
+        {
+            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
+            else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+        }
+        public static bool GetIgnoreCollision(Collider a, Collider b) { return ignored.Contains((a, b)); }
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // J2: CopyDBFile installs the bundled database and merges a newer one, keeping progress.
+    public class DatabaseInstallTests : GameTest
+    {
+        readonly string bundled;
+
+        public DatabaseInstallTests()
+        {
+            Application.streamingAssetsPath = Path.Combine(dataPath, "bundle");
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            bundled = Path.Combine(Application.streamingAssetsPath, "OilDB.db");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "OilDB.db"), bundled);
+        }
+
+        static void Run(string file, string sql)
+        {
+            var db = new SQLiteDB();
+            db.Open(file);
+            var query = new SQLiteQuery(db, sql);
+            query.Step();
+            query.Release();
+            db.Close();
+        }
+
+        // The player's file at version 1 with progress, and a bundled file at the given version
+        // whose content changed.
+        void PreparePlayerAndBundle(int bundledVersion)
+        {
+            File.Copy(bundled, PlayerDatabase);
+            Run(PlayerDatabase, "UPDATE Levels SET Unlocked=1, Stars=3 WHERE LevelID=2");
+            Run(PlayerDatabase, "UPDATE World SET Unlocked=1 WHERE WorldID=2");
+            Run(PlayerDatabase, "UPDATE InAppPurchase SET Unlocked=1 WHERE IAPID=1");
+            Run(bundled, "UPDATE Version SET VersionNumber=" + bundledVersion);
+            Run(bundled, "UPDATE Levels SET LevelName='Renamed', NumberOfBalls=7 WHERE LevelID=2");
+            Run(bundled, "UPDATE World SET Name='New Desert' WHERE WorldID=2");
+            Run(bundled, "DELETE FROM MapBlocks WHERE MapID=15");
+            Run(bundled, "UPDATE Tutorials SET TutorialTitle='Shoot' WHERE TutorialID=1");
+        }
+
+        int Count(string table, string where)
+        {
+            return ReadInt("SELECT COUNT(*) AS N FROM " + table + " WHERE " + where, "N");
+        }
+
+        [Fact]
+        public void FirstRunCopiesTheBundledFile()
+        {
+            InstallDatabase();
+            Assert.Equal(File.ReadAllBytes(bundled), File.ReadAllBytes(PlayerDatabase));
+        }
+
+        [Fact]
+        public void AHigherBundledVersionBringsNewContentAndKeepsProgress()
+        {
+            PreparePlayerAndBundle(2);
+            InstallDatabase();
+
+            Assert.Equal(1, Count("Levels", "LevelID=2 AND LevelName='Renamed' AND NumberOfBalls=7"));
+            Assert.Equal(3, ReadInt("SELECT * FROM Levels WHERE LevelID=2", "Stars"));
+            Assert.Equal(1, ReadInt("SELECT * FROM Levels WHERE LevelID=2", "Unlocked"));
+            Assert.Equal(0, ReadInt("SELECT * FROM Levels WHERE LevelID=3", "Unlocked"));
+            Assert.Equal(1, Count("World", "WorldID=2 AND Name='New Desert' AND Unlocked=1"));
+            Assert.Equal(1, ReadInt("SELECT * FROM InAppPurchase WHERE IAPID=1", "Unlocked"));
+            Assert.Equal(0, Count("MapBlocks", "MapID=15"));
+            Assert.Equal(1, Count("Tutorials", "TutorialTitle='Shoot'"));
+            Assert.Equal(90, Count("Levels", "1=1"));
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(0)]
+        public void AnEqualOrOlderBundledVersionLeavesThePlayerFile(int bundledVersion)
+        {
+            PreparePlayerAndBundle(bundledVersion);
+            byte[] before = File.ReadAllBytes(PlayerDatabase);
+            InstallDatabase();
+            Assert.Equal(before, File.ReadAllBytes(PlayerDatabase));
+        }
+
+        [Fact]
+        public void AMissingBundledFileLeavesThePlayerFile()
+        {
+            File.Delete(bundled);
+            InstallDatabase();
+            Assert.False(File.Exists(PlayerDatabase));
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // Each test gets an empty engine, its own data folder and the bundled database in
+    // StreamingAssets, as the player has it on a first run.
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string dataPath;
+
+        protected GameTest()
+        {
+            Host.Reset();
+            GameManager.instance = null;
+            dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dataPath);
+            Application.persistentDataPath = dataPath;
+            Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            Screen.width = 1024;
+            Screen.height = 768;
+        }
+
+        protected string PlayerDatabase { get { return Path.Combine(dataPath, "OilDB2.db"); } }
+
+        // Runs CopyDBFile as the splash scene does.
+        protected void InstallDatabase()
+        {
+            new GameObject("CopyDBFile").AddComponent<CopyDBFile>();
+            Host.Step();
+            Host.Step();
+        }
+
+        // The GameManager the splash scene makes, started for one frame.
+        protected GameManager StartGame()
+        {
+            if (!File.Exists(PlayerDatabase)) InstallDatabase();
+            GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
+            Host.Step();
+            return game;
+        }
+
+        // A query on the player's database, read as Unity's SQLite kit reads it.
+        protected int ReadInt(string sql, string column)
+        {
+            var db = new SQLiteDB();
+            db.Open(PlayerDatabase);
+            var query = new SQLiteQuery(db, sql);
+            int value = query.Step() ? query.GetInteger(column) : -1;
+            query.Release();
+            db.Close();
+            return value;
+        }
+
+        public virtual void Dispose()
+        {
+            Host.Reset();
+            GameManager.instance = null;
+            try { Directory.Delete(dataPath, true); } catch (IOException) { }
+        }
+    }
+}
