@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Sits on the "LevelLoader" object of a level: holds the pause button and the tutorial flag, and
-/// shows the result panel when GameManager reports the level finished.
+/// Sits on the "LevelLoader" object of a level: builds the current level's map, holds the pause
+/// button and the tutorial flag, and shows the result panel when GameManager reports the level
+/// finished.
 /// </summary>
 public class LevelLoader : MonoBehaviour
 {
@@ -12,6 +13,11 @@ public class LevelLoader : MonoBehaviour
 	public GameObject winMenu;
 	public GameObject loseMenu;
 	public OilScoreScript oilScore;
+
+	void Start()
+	{
+		GameManager.instance.db.BuildMap(GameManager.instance.currentLevel);
+	}
 
 	/// <summary>
 	/// A win shows the stars and the oil collected and keeps the result; a loss counts LoseGames.
