@@ -122,7 +122,7 @@ public class SQLiteManager : MonoBehaviour {
 					block.gameObject.AddComponent("LaserBlock");
 					break;
 				case "GroundBlock":
-					block.gameObject.AddComponent("GroundBlock");
+					block.gameObject.AddComponent("BlockInfo");
 					break;
 				case "WoodBlock":
 					block.gameObject.AddComponent("WoodBlock");

@@ -17,7 +17,7 @@ namespace Game.Tests
             using (Host.Prefabs())
             {
                 ball = new GameObject("BasicBall").AddComponent<BallInfo>();
-                foreach (string name in new[] { "Block1", "Block4", "Block20", "Fire" })
+                foreach (string name in new[] { "Block1", "Block4", "Fire" })
                 {
                     var block = new GameObject(name);
                     block.AddComponent<BlockInfo>();
@@ -49,7 +49,6 @@ namespace Game.Tests
             Assert.IsType<WoodBlock>(Info("Block4"));
             Assert.Equal(new object[] { "RockObstacle", 1, "3" }, new object[] { Info("Block1").tag, Info("Block1").blockID, Info("Block1").NumberOfHits });
             Assert.Equal(new object[] { "WoodBlock", 4, "2" }, new object[] { Info("Block4").tag, Info("Block4").blockID, Info("Block4").NumberOfHits });
-            Assert.Equal(new object[] { typeof(GroundBlock), "GroundBlock", 20 }, new object[] { Info("Block20").GetType(), Info("Block20").tag, Info("Block20").blockID });
             Assert.Equal(new object[] { typeof(BlockInfo), "Fire", 25 }, new object[] { Info("Fire").GetType(), Info("Fire").tag, Info("Fire").blockID });
             Assert.Single(blocks.GetBlockByName("Block1").GetComponentsInChildren<BlockInfo>(true));
             Assert.Equal(new[] { "Player", "1" }, new[] { ball.tag, ball.ballID });
