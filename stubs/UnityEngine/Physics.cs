@@ -34,16 +34,16 @@ namespace UnityEngine
         public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force, ForceMode.Force); }
         public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
 
-        // Pushes away from the explosion, weaker with distance; upwardsModifier lowers the centre.
+        // Pushes a body within radius of the explosion away from it, weaker with distance;
+        // upwardsModifier lowers the centre the push comes from, not the one the radius counts from.
         public void AddExplosionForce(float force, Vector3 position, float radius) { AddExplosionForce(force, position, radius, 0f); }
         public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier)
         {
-            Vector3 from = position - new Vector3(0, upwardsModifier, 0);
-            Vector3 offset = transform.position - from;
-            float distance = offset.magnitude;
+            float distance = Vector3.Distance(transform.position, position);
             if (radius > 0 && distance > radius) return;
             float falloff = radius > 0 ? 1f - distance / radius : 1f;
-            AddForce(offset.normalized * (force * falloff), ForceMode.Force);
+            Vector3 from = position - new Vector3(0, upwardsModifier, 0);
+            AddForce((transform.position - from).normalized * (force * falloff), ForceMode.Force);
         }
 
         // A body that did not move in its last physics step sleeps.
