@@ -49,8 +49,8 @@ public class OilBlock : BlockInfo
 
     /// <summary>
     /// Puts a Fire block into this oil block's cell, then walks right and then left along the row,
-    /// converting each adjacent Oil block in turn. Each walk stops at the first block that is not
-    /// tagged Oil.
+    /// converting each adjacent Oil block in turn. Each walk stops at the first cell that is empty or
+    /// holds a block not tagged Oil.
     /// </summary>
     private void ConvertOilToFire(Collider col)
     {
@@ -72,7 +72,7 @@ public class OilBlock : BlockInfo
             xCoord += 1;
             Block fireboi = BlockUtilities.GetBlockAt(map, xCoord, yCoord);
         
-            if(fireboi.gameObject.tag == "Oil")
+            if(fireboi && fireboi.gameObject.tag == "Oil")
             {
                 ConvertOilToFire(fireboi.transform.GetComponent<OilBlock>().blockChild.transform.collider);
             }
@@ -88,7 +88,7 @@ public class OilBlock : BlockInfo
             xCoord -= 1;
             Block fireboi = BlockUtilities.GetBlockAt(map, xCoord, yCoord);
         
-            if(fireboi.gameObject.tag == "Oil")
+            if(fireboi && fireboi.gameObject.tag == "Oil")
             {
                 ConvertOilToFire(fireboi.transform.GetComponent<OilBlock>().blockChild.transform.collider);
             }    
