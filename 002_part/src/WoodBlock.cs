@@ -59,11 +59,8 @@ public class WoodBlock : BlockInfo {
     {
 		////////////////////////////////
 		//acheivement
-		int woodDestroyed = PlayerPrefs.GetInt("Wood_Destroyed");
-   		woodDestroyed += 1;
-   		PlayerPrefs.SetInt("Wood_Destroyed",woodDestroyed);
-   		// The banners compare GameManager.WoodBlocks, not the stored count, and fire only on an
-   		// exact match with the achievement amount.
+		GameManager.instance.WoodBlocks++;
+   		PlayerPrefs.SetInt("Wood_Destroyed",GameManager.instance.WoodBlocks);
    		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(9).amount)
         {
          GameManager.instance.PresentAchievementBanner(9);
