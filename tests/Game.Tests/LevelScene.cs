@@ -37,7 +37,7 @@ namespace Game.Tests
                 ball = Node("BasicBall", null, typeof(Rigidbody), typeof(SphereCollider), typeof(CollisionDetector));
                 ball.tag = "Player";
                 ball.rigidbody.useGravity = false;
-                Node("BallDestroyed", ball.transform, typeof(ParticleSystem), typeof(CFX_AutoDestructShuriken));
+                Node("BallDestroyed", ball.transform, typeof(ParticleSystem), typeof(CFX_AutoDestructShuriken), typeof(Animation));
                 foreach (var pair in BlockShapes) prefabs.Add(BlockPrefab(pair.Key, pair.Value));
             }
             Resources.Register("Prefabs/BasicBall", ball);
