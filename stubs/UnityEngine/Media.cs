@@ -21,11 +21,13 @@ namespace UnityEngine
         public bool mute;
         public float time;
         public bool isPlaying { get; private set; }
+        bool paused;
 
-        public void Play() { time = 0f; isPlaying = true; }
+        // As in Unity, Play starts the clip over, or after Pause goes on where it was paused.
+        public void Play() { if (!paused) time = 0f; paused = false; isPlaying = true; }
         public void Play(ulong delay) { Play(); }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; paused = false; time = 0f; }
+        public void Pause() { if (isPlaying) paused = true; isPlaying = false; }
         public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { clip = oneShot; volume = volumeScale; Play(); }
 
