@@ -11,9 +11,8 @@ public class GroundUpHandler : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-
-
-
+        level = GameManager.instance.lvlManager.getLevelByID(GameManager.instance.currentLevel);
+        UpdateBlocks();
     }
 
     void UpdateBlocks()
