@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour
     		System.Collections.Generic.List<LevelInfo> lvls = lvlManager.getLevelsByWorldID(wID);
 			}
 
-			oValue = (int)((1.0f - oilPercentage)  * 100f);
+			oValue = (int)(100f - oilPercentage);
 						
 			StartCoroutine(ShowWin(l, win, oValue, numberOfStars));
 		}
