@@ -18,16 +18,6 @@ namespace Game.Tests
             File.Copy(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "OilDB.db"), bundled);
         }
 
-        static void Run(string file, string sql)
-        {
-            var db = new SQLiteDB();
-            db.Open(file);
-            var query = new SQLiteQuery(db, sql);
-            query.Step();
-            query.Release();
-            db.Close();
-        }
-
         // The player's file at version 1 with progress, and a bundled file at the given version
         // whose content changed.
         void PreparePlayerAndBundle(int bundledVersion)

@@ -56,6 +56,17 @@ namespace Game.Tests
             return value;
         }
 
+        // A statement run on a database file, as Unity's SQLite kit runs it.
+        protected static void Run(string file, string sql)
+        {
+            var db = new SQLiteDB();
+            db.Open(file);
+            var query = new SQLiteQuery(db, sql);
+            query.Step();
+            query.Release();
+            db.Close();
+        }
+
         public virtual void Dispose()
         {
             Host.Reset();
