@@ -176,7 +176,7 @@ namespace Game.Tests
 
         static void Bomb(GameObject b)
         {
-            Node("Sprite", Node("block33", b.transform).transform, typeof(UISprite));
+            Node("Sprite", Node("block33", b.transform, typeof(BoxCollider)).transform, typeof(UISprite));
             Inactive(Node("CFX_SmokeExplosionAlt", b.transform, typeof(ParticleSystem), typeof(CFX_AutoDestructShuriken)));
         }
 
