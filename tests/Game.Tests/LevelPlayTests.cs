@@ -205,6 +205,8 @@ namespace Game.Tests
             Assert.Equal(oil, s.oilScore.percentage);
             Host.Run(1.5f);
             Assert.Equal(stars, Shown(s.stars.Star1, s.stars.Star2, s.stars.Star3));
+            Assert.Equal(stars, new[] { s.stars.Star1, s.stars.Star2, s.stars.Star3 }.Count(star => star.transform.GetChild(0).particleSystem.IsAlive()));
+            Assert.Equal(stars > 0, Camera.main.audio != null && Camera.main.audio.clip == s.stars.StarSound);
             Assert.Equal(resultMeterStars, Shown(MeterStars()));
             Assert.Equal(stars, ReadInt("SELECT Stars FROM Levels WHERE LevelID=1", "Stars"));
             Assert.Equal(stars == 0 ? 1 : 0, PlayerPrefs.GetInt("LoseGames"));

@@ -73,10 +73,10 @@ namespace Game.Tests
                 s.winMenu = s.loader.winMenu = Inactive(Node("WinMenu", null));
                 s.loseMenu = s.loader.loseMenu = Inactive(Node("LoseMenu", null));
                 s.stars = Node("Stars", s.winMenu.transform, typeof(StarsManager)).GetComponent<StarsManager>();
-                s.stars.Star1 = Star("Star1", s.stars.transform);
-                s.stars.Star1.GetComponent<TweenScale>().enabled = false;
-                s.stars.Star2 = Star("Star2", s.stars.transform);
-                s.stars.Star3 = Star("Star3", s.stars.transform);
+                s.stars.Star1 = Star(1, s.stars.transform);
+                s.stars.Star2 = Star(2, s.stars.transform);
+                s.stars.Star3 = Star(3, s.stars.transform);
+                s.stars.StarSound = new AudioClip { name = "star" };
                 s.oilScore = s.loader.oilScore = Node("OilScore", s.winMenu.transform, typeof(OilScoreScript)).GetComponent<OilScoreScript>();
                 GameObject meter = Node("OilMeter", s.oilScore.transform, typeof(TweenScale), typeof(OilCounterStars));
                 s.oilScore.oilCounterTweenScale = meter.GetComponent<TweenScale>();
@@ -127,9 +127,15 @@ namespace Game.Tests
 
         static GameObject Inactive(GameObject g) { g.SetActive(false); return g; }
 
-        static GameObject Star(string name, Transform parent)
+        // Each star pops with its tween, which then calls PlaySound1-3 on the StarsManager.
+        static GameObject Star(int n, Transform parent)
         {
-            GameObject star = Inactive(Node(name, parent, typeof(TweenScale)));
+            GameObject star = Inactive(Node("Star" + n, parent, typeof(TweenScale)));
+            var pop = star.GetComponent<TweenScale>();
+            pop.delay = 0.1f * n;
+            pop.duration = 0.3f;
+            pop.eventReceiver = parent.gameObject;
+            pop.callWhenFinished = "PlaySound" + n;
             Node("Particles", star.transform, typeof(ParticleSystem));
             return star;
         }
