@@ -144,7 +144,8 @@ namespace UnityEngine
     {
         static System.Random generator = new System.Random();
         public static int seed { set { generator = new System.Random(value); } }
-        public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
+        // As in Unity, the top is left out; with max below min the range runs the other way.
+        public static int Range(int min, int max) { return max == min ? min : max > min ? generator.Next(min, max) : generator.Next(max + 1, min + 1); }
         public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
         public static float value { get { return (float)generator.NextDouble(); } }
     }
