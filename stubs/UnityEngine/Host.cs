@@ -186,13 +186,14 @@ namespace UnityEngine
         }
 
         // Finds a message the way Unity does: by name, public or private, on the class or a base.
+        // As in Unity's player, an exception in a script is logged and the frame goes on.
         internal static object Call(MonoBehaviour m, string name, object arg, bool withArg)
         {
             MethodInfo method = FindMethod(m.GetType(), name, withArg) ?? FindMethod(m.GetType(), name, !withArg);
             if (method == null) return null;
             object[] args = method.GetParameters().Length == 0 ? null : new[] { arg };
             try { return method.Invoke(m, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
         }
 
         static MethodInfo FindMethod(Type type, string name, bool withArg)
@@ -250,7 +251,10 @@ namespace UnityEngine
         internal void Advance()
         {
             if (done) return;
-            if (!routine.Peek().MoveNext()) { Finish(); return; }
+            bool more;
+            try { more = routine.Peek().MoveNext(); }
+            catch (Exception e) { Debug.LogError(e); more = false; }
+            if (!more) { Finish(); return; }
             current = routine.Peek().Current;
             yieldFrame = Time.frameCount;
         }

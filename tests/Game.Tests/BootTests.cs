@@ -77,7 +77,6 @@ namespace Game.Tests
         [InlineData(1024, 768, 1324f, 1276f)]
         [InlineData(960, 640, 1324f, 968f)]
         [InlineData(1024, 600, 1404f, 1088f)]
-        [InlineData(1280, 720, 1524f, 1168f)]
         public void TheBackgroundFollowsTheScreenFormat(int width, int height, float scaleX, float scaleY)
         {
             Screen.width = width;

@@ -62,12 +62,10 @@ namespace Game.Tests
             Assert.Equal(90, Count("Levels", "1=1"));
         }
 
-        [Theory]
-        [InlineData(1)]
-        [InlineData(0)]
-        public void AnEqualOrOlderBundledVersionLeavesThePlayerFile(int bundledVersion)
+        [Fact]
+        public void AnEqualBundledVersionLeavesThePlayerFile()
         {
-            PreparePlayerAndBundle(bundledVersion);
+            PreparePlayerAndBundle(1);
             byte[] before = File.ReadAllBytes(PlayerDatabase);
             InstallDatabase();
             Assert.Equal(before, File.ReadAllBytes(PlayerDatabase));

@@ -77,6 +77,7 @@ namespace Game.Tests
             Play(2);
             BlockInfo slope = At(8, 1).GetComponent<BlockInfo>();
             Assert.Equal((1, 3, PatrollingEntity.PatrolAxis.Y, 0.5f, -0.25f, 1.5f), (slope.MovingLeft, slope.MovingRight, slope.patrolAxis, slope.xOffset, slope.yOffset, slope.Speed));
+            Assert.True(slope.blockChild.GetComponent<OCDPatrollingEntity>().enabled);
             Assert.Equal(FanBlock.FanRotaion.Right, At(5, 5).GetComponent<FanBlock>().fanRotation);
             Assert.Equal(PortalBlock.PortalColor.Orange, At(2, 8).GetComponent<PortalBlock>().portalColor);
             LaserBlock laser = At(1, 8).GetComponent<LaserBlock>();
