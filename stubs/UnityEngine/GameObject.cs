@@ -17,8 +17,7 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
-        internal GameObject(string name, bool copying)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform { gameObject = this };
@@ -37,7 +36,6 @@ namespace UnityEngine
         public bool activeSelf { get { return selfActive; } internal set { selfActive = value; } }
         public bool activeInHierarchy { get { return selfActive && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        internal bool inScene { get { return !isPrefab && !destroyed; } }
 
         public void SetActive(bool value)
         {

@@ -56,7 +56,7 @@ namespace UnityEngine
 
         static GameObject CopyHierarchy(GameObject source, Transform parent, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.name, true);
+            var copy = new GameObject(source.name);
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.tag = source.tag;

@@ -60,8 +60,8 @@ namespace Game.Tests
         public void StarTiersQueueTheirBannerAndUnlockTheirAchievement(int world, int levels, int tokens, bool known, int tier)
         {
             int first = (world - 1) * 30 + 1;
-            Exec("UPDATE Levels SET Stars=3 WHERE LevelID>=" + first + " AND LevelID<" + (first + levels));
-            if (known) Exec("UPDATE Achievements SET Unlocked=1 WHERE AchievementID=1");
+            Sql("UPDATE Levels SET Stars=3 WHERE LevelID>=" + first + " AND LevelID<" + (first + levels));
+            if (known) Sql("UPDATE Achievements SET Unlocked=1 WHERE AchievementID=1");
             PlayerPrefs.SetInt("tokensWorld" + world, tokens);
             RegisterBanner();
             GameManager game = StartGame();

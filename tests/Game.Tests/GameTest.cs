@@ -56,6 +56,13 @@ namespace Game.Tests
             return value;
         }
 
+        // A statement on the player's database, installed first when missing.
+        protected void Sql(string sql)
+        {
+            if (!File.Exists(PlayerDatabase)) InstallDatabase();
+            Run(PlayerDatabase, sql);
+        }
+
         // A statement run on a database file, as Unity's SQLite kit runs it.
         protected static void Run(string file, string sql)
         {

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,12 +9,6 @@ namespace Game.Tests
     public abstract class LevelTest : GameTest
     {
         protected LevelScene s;
-
-        protected void Sql(string sql)
-        {
-            if (!File.Exists(PlayerDatabase)) InstallDatabase();
-            Run(PlayerDatabase, sql);
-        }
 
         protected void Play(int level)
         {

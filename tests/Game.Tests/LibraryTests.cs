@@ -57,9 +57,9 @@ namespace Game.Tests
         [Fact]
         public void AnInstalledDatabaseIsReadAsItIsKeepsTheCountersAndOnlyLogsUnknownAttributes()
         {
-            Exec("UPDATE Block SET BlockTag='IceObstacle' WHERE BlockID=1");
-            Exec("INSERT INTO BlockAttributes VALUES (1, 'Colour', 'red')");
-            Exec("UPDATE BallAttributes SET Attrib='Weight'");
+            Sql("UPDATE Block SET BlockTag='IceObstacle' WHERE BlockID=1");
+            Sql("INSERT INTO BlockAttributes VALUES (1, 'Colour', 'red')");
+            Sql("UPDATE BallAttributes SET Attrib='Weight'");
             PlayerPrefs.SetInt("Balls_Shot", 40);
             OpenLevel();
             Assert.Equal(40, PlayerPrefs.GetInt("Balls_Shot"));

@@ -3,20 +3,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Shared: SQL on the player's file, the unlocked achievements, the banner prefab.
+    // Shared: the unlocked achievements, the banner prefab.
     public abstract class PlayTest : GameTest
     {
-        protected void Exec(string sql)
-        {
-            if (!System.IO.File.Exists(PlayerDatabase)) InstallDatabase();
-            var db = new SQLiteDB();
-            db.Open(PlayerDatabase);
-            var query = new SQLiteQuery(db, sql);
-            query.Step();
-            query.Release();
-            db.Close();
-        }
-
         protected string Unlocked()
         {
             var db = new SQLiteDB();
@@ -92,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void WithoutASettingsRowTheControlsTypeIsMinusOne()
         {
-            Exec("DELETE FROM Settings");
+            Sql("DELETE FROM Settings");
             GameManager game = StartGame();
             game.SetControlsType(1);
             Assert.Equal(-1, game.GetControlsType());
