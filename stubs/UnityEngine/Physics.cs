@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's physics (not rebuilt): forces change a Rigidbody's velocity and
 // each fixed step moves free bodies by velocity and gravity. Contacts are not detected: whoever
-// plays the physics delivers OnCollisionEnter/OnTriggerEnter with SendMessage. Raycast finds
-// nothing; OverlapSphere returns the colliders whose objects lie within the radius.
+// plays the physics delivers OnCollisionEnter/OnTriggerEnter with SendMessage. Raycast returns the
+// nearest box or sphere the ray meets (scale and rotation left out); OverlapSphere returns the
+// colliders whose objects lie within the radius.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -118,7 +119,55 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = default(RaycastHit);
-            return false;
+            Vector3 way = direction.normalized;
+            bool found = false;
+            foreach (GameObject g in Host.SceneObjects())
+            {
+                if (!g.activeInHierarchy || ((1 << g.layer) & layerMask) == 0) continue;
+                foreach (Component c in g.components)
+                {
+                    float t;
+                    if (!(c is Collider col) || !col.enabled || !Enters(col, origin, way, out t) || t > distance) continue;
+                    if (found && t >= hitInfo.distance) continue;
+                    hitInfo = new RaycastHit { point = origin + way * t, distance = t, collider = col };
+                    found = true;
+                }
+            }
+            return found;
+        }
+
+        // How far along the ray it enters the collider; a ray from inside enters nothing.
+        static bool Enters(Collider col, Vector3 origin, Vector3 way, out float t)
+        {
+            t = 0;
+            if (col is SphereCollider sphere)
+            {
+                Vector3 toCentre = col.transform.position + sphere.center - origin;
+                float along = toCentre.x * way.x + toCentre.y * way.y + toCentre.z * way.z;
+                float inside = sphere.radius * sphere.radius - (toCentre.sqrMagnitude - along * along);
+                if (toCentre.sqrMagnitude < sphere.radius * sphere.radius || inside < 0) return false;
+                t = along - Mathf.Sqrt(inside);
+                return t >= 0;
+            }
+            if (!(col is BoxCollider box)) return false;
+            Vector3 middle = col.transform.position + box.center;
+            float[] from = { origin.x, origin.y, origin.z }, step = { way.x, way.y, way.z };
+            float[] low = { middle.x - box.size.x / 2, middle.y - box.size.y / 2, middle.z - box.size.z / 2 };
+            float[] high = { middle.x + box.size.x / 2, middle.y + box.size.y / 2, middle.z + box.size.z / 2 };
+            float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                if (step[i] == 0)
+                {
+                    if (from[i] < low[i] || from[i] > high[i]) return false;
+                    continue;
+                }
+                float a = (low[i] - from[i]) / step[i], b = (high[i] - from[i]) / step[i];
+                enter = Mathf.Max(enter, Mathf.Min(a, b));
+                leave = Mathf.Min(leave, Mathf.Max(a, b));
+            }
+            t = enter;
+            return enter >= 0 && enter <= leave;
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

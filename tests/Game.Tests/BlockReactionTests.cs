@@ -1,3 +1,4 @@
+using System.Linq;
 using DopplerInteractive.TidyTileMapper.Utilities;
 using UnityEngine;
 using Xunit;
@@ -192,6 +193,18 @@ namespace Game.Tests
             Host.Step();
             Assert.True(ball == null);
             Assert.Equal(1, GameManager.instance.LaserPopped);
+        }
+
+        [Fact]
+        public void ALasersBeamEndsAtTheFirstBlockInItsWay()
+        {
+            Sql("UPDATE MapBlocks SET LaserRotation=? WHERE MapID=2 AND ColumnRow=?", (int)LaserBlock.LaserRotaion.Down, "1,8");
+            Open(2);
+            GameObject laser = At(1, 8);
+            BoxCollider beam = laser.GetComponentsInChildren<BoxCollider>(true).First(c => c.tag == "LaserBeam");
+            Assert.Equal(new Vector3(6, 0.2f, 1), beam.size);
+            Assert.Equal(new Vector3(3, 0, 0), beam.center);
+            Assert.Equal(new Vector3(1, 1.5f, 0), laser.transform.Find("LaserBlock1/LaserCollision").position);
         }
 
         [Fact]

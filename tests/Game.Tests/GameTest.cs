@@ -57,18 +57,20 @@ namespace Game.Tests
         }
 
         // A statement on the player's database, installed first when missing.
-        protected void Sql(string sql)
+        protected void Sql(string sql, params object[] values)
         {
             if (!File.Exists(PlayerDatabase)) InstallDatabase();
-            Run(PlayerDatabase, sql);
+            Run(PlayerDatabase, sql, values);
         }
 
-        // A statement run on a database file, as Unity's SQLite kit runs it.
-        protected static void Run(string file, string sql)
+        // A statement run on a database file, its values bound as Unity's SQLite kit binds them.
+        protected static void Run(string file, string sql, params object[] values)
         {
             var db = new SQLiteDB();
             db.Open(file);
             var query = new SQLiteQuery(db, sql);
+            foreach (object value in values)
+                if (value is int number) query.Bind(number); else query.Bind((string)value);
             query.Step();
             query.Release();
             db.Close();
