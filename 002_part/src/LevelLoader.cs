@@ -16,6 +16,7 @@ public class LevelLoader : MonoBehaviour
 
 	void Start()
 	{
+		GameManager.instance.didLevelFinished = false;
 		GameManager.instance.db.BuildMap(GameManager.instance.currentLevel);
 	}
 

@@ -226,7 +226,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFlowerHittingTheLastBallEndsTheLevel()
+        public void AFlowerHittingTheLastBallEndsTheLevelAndTheNextLevelsFlowerFires()
         {
             Open(2);
             while (scene.counter.ballsArray.Count > 1) scene.counter.DecreaseBalls();
@@ -234,6 +234,12 @@ namespace Game.Tests
             Host.Run(0.12f);
             Assert.True(GameManager.instance.didLevelFinished);
             Assert.True(ball == null);
+
+            Application.LoadLevel("Level");
+            scene = LevelScene.Open(2);
+            scene.controller.transform.position = new Vector3(4, 12, 0);
+            Host.Run(0.6f);
+            Assert.True(At(6, 2).GetComponentsInChildren<FlowerCollision>()[0].rigidbody.velocity.y > 0);
         }
 
         [Fact]
