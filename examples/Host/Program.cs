@@ -1,5 +1,6 @@
 // The start: does the Unity player's part for the splash scene and no more. It sets the paths
-// and the screen, registers the prefab Prefabs/GameManager, opens the splash scene (LoadLevel with
+// and the screen, registers the prefabs Prefabs/GameManager and Prefabs/AchievementsRoot (the
+// achievement banner, with what GameManager.AddMsg and DestroyAfterDelay look up), opens the splash scene (LoadLevel with
 // its background, CopyDBFile), runs frames until MainMenu is loaded and prints what the game holds.
 // Usage: dotnet run --project examples/Host [data folder]
 using System;
@@ -16,6 +17,17 @@ using (Host.Prefabs())
     var prefab = new GameObject("GameManager");
     prefab.AddComponent<GameManager>();
     Resources.Register("Prefabs/GameManager", prefab);
+
+    var banner = new GameObject("AchievementsRoot");
+    var panel = Child(banner, "AchievementPanel");
+    GameObject content = Child(Child(panel, "Frame"), "Content");
+    Child(content, "Label").AddComponent<UILabel>();
+    Child(content, "SoundAchievement").AddComponent<AudioSource>();
+    var slide = panel.AddComponent<TweenPosition>();
+    slide.from = new Vector3(0, -150, 0);
+    slide.to = new Vector3(0, 20, 0);
+    banner.AddComponent<DestroyAfterDelay>().animation = panel;
+    Resources.Register("Prefabs/AchievementsRoot", banner);
 }
 
 Application.loadedLevelName = "Splash";
@@ -39,3 +51,10 @@ foreach (WorldInfo world in game.wrldManager.worlds)
         + " levels, " + (world.isLocked == 1 ? "unlocked" : "locked"));
 Console.WriteLine("Levels: " + game.lvlManager.levels.Count + ", unlocked: " + game.lvlManager.levels.FindAll(l => l.unlocked == 1).Count);
 Console.WriteLine("Sound: " + (game.GetAudioSettings() ? "on" : "off") + ", controls: " + game.GetControlsType() + ", language: " + game.GetLanguage());
+
+static GameObject Child(GameObject parent, string name)
+{
+    var child = new GameObject(name);
+    child.transform.parent = parent.transform;
+    return child;
+}
