@@ -19,7 +19,7 @@ public static class ScreenSize
 	/// </summary>
 	public static int CalculateAspectRatio()
 	{
-		float aspect = Mathf.Max(Screen.width, Screen.height) / Mathf.Min(Screen.width, Screen.height);
+		float aspect = (float)Mathf.Max(Screen.width, Screen.height) / Mathf.Min(Screen.width, Screen.height);
 		int hundredths = (int)Mathf.Round(aspect * 100f);
 		return hundredths % 10 == 0 ? hundredths / 10 : hundredths;
 	}
