@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): UnityEngine.Object with Unity's null rule,
+// Stands in for the Unity engine (not rebuilt): UnityEngine.Object with Unity's null rule,
 // Instantiate (hierarchy copy with references remapped), Destroy and DontDestroyOnLoad.
 using System;
 using System.Collections;
@@ -88,7 +88,7 @@ namespace UnityEngine
                 bool own = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     if (!own && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(target, Remap(f.GetValue(source), map));
