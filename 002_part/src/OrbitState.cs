@@ -7,12 +7,10 @@ using UnityEngine;
 /// </summary>
 public class OrbitState
 {
-	public float angle;
 	public Vector3 velocity;
 
 	public OrbitState(float angle, MagnetMinusBlock magnet, OrbitalEllipse ellipse)
 	{
-		this.angle = angle;
 		float pull = 5 * magnet.orbitSpeed * magnet.gravityConstant;
 		float r = ellipse.Radius(angle);
 		float speed = r > 0 && ellipse.semiMajorAxis > 0 ? Mathf.Sqrt(Mathf.Max(0, pull * (2 / r - 1 / ellipse.semiMajorAxis))) : 0f;

@@ -9,11 +9,6 @@ public static class NGUITools
         return PlaySound(clip, 1f, 1f);
     }
 
-    public static AudioSource PlaySound(AudioClip clip, float volume)
-    {
-        return PlaySound(clip, volume, 1f);
-    }
-
     // Plays the clip on an AudioSource of the object that holds the AudioListener, adding one
     // there when it has none, at the given volume and pitch. Returns that source, or null when
     // there is no clip or no listener.

@@ -1,13 +1,10 @@
-// Stands in for the NaturalOrientation device plugin, which tells the device's natural (default)
-// orientation. There is no device here: the host or a test sets the value it reports.
+// Stands in for the NaturalOrientation device plugin (not rebuilt), which tells the device's
+// natural (default) orientation. There is no device here: it reports the natural orientation 1,
+// with which BallController leaves its touch areas as they are (it widens them only for 0).
 public static class NaturalOrientation
 {
-    // The value GetDeviceDefaultOrientation reports. BallController widens its touch areas only
-    // when it is 0; the default, 1, leaves them as they are.
-    public static int deviceDefaultOrientation = 1;
-
     public static int GetDeviceDefaultOrientation()
     {
-        return deviceDefaultOrientation;
+        return 1;
     }
 }

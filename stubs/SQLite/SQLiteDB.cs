@@ -23,10 +23,6 @@ public class SQLiteDB
     // file cannot be opened. An already open connection is closed first.
     public void Open(string path)
     {
-        if (path == null)
-        {
-            throw new ArgumentNullException("path");
-        }
         Close();
 
         sqlite3 db;

@@ -12,18 +12,10 @@ public class SQLiteQuery
     private int nextParameter = 1;
     private Dictionary<string, int> columns;
 
-    // Prepares the statement. Throws when db is null or not open, or when SQLite rejects the SQL
-    // (for example a table that does not exist).
+    // Prepares the statement. Throws when SQLite rejects the SQL (for example a table that does
+    // not exist).
     public SQLiteQuery(SQLiteDB db, string query)
     {
-        if (db == null || db.Handle == null)
-        {
-            throw new Exception("SQLiteQuery needs an open SQLiteDB.");
-        }
-        if (query == null)
-        {
-            throw new ArgumentNullException("query");
-        }
         this.db = db.Handle;
 
         sqlite3_stmt prepared;

@@ -10,12 +10,8 @@ public class Block : MonoBehaviour
     // A block that is there but counts as an empty cell.
     public bool actAsEmptyBlock;
 
-    // The variant last chosen with SetVariant.
-    public int variant { get; private set; }
-
-    // Chooses which of the block's looks it shows. The stand-in has no looks; the number is kept.
+    // Chooses which of the block's looks it shows. The stand-in has no looks.
     public void SetVariant(int variant)
     {
-        this.variant = variant;
     }
 }

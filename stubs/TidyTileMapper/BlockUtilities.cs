@@ -4,14 +4,9 @@ namespace DopplerInteractive.TidyTileMapper.Utilities
 {
     public static class BlockUtilities
     {
-        // The block in the cell (x, y, z), or null when it is empty, out of bounds or there is
-        // no map.
+        // The block in the cell (x, y, z), or null when it is empty or out of bounds.
         public static Block GetBlockAt(BlockMap map, int x, int y, int z)
         {
-            if (map == null)
-            {
-                return null;
-            }
             return map.GetBlockAt(x, y, z);
         }
 
@@ -27,10 +22,6 @@ namespace DopplerInteractive.TidyTileMapper.Utilities
         // refreshSurroundings change nothing.
         public static void AddBlockToMap(BlockMap map, Block block, bool randomise, int variant, bool refresh, int x, int y, int z, bool destroyExisting, bool refreshSurroundings)
         {
-            if (map == null)
-            {
-                return;
-            }
             map.SetBlockAt(x, y, z, block, destroyExisting);
         }
 
@@ -38,20 +29,12 @@ namespace DopplerInteractive.TidyTileMapper.Utilities
         // off the map. refresh changes nothing: there is nothing to refresh around the cell.
         public static void RemoveBlockFromMap(BlockMap map, int x, int y, int z, bool destroyBlock, bool refresh)
         {
-            if (map == null)
-            {
-                return;
-            }
             map.RemoveBlockAt(x, y, z, destroyBlock);
         }
 
         // Whether the cell (x, y, z) lies inside the map's bounds.
         public static bool IsWithinMapBounds(BlockMap map, int x, int y, int z)
         {
-            if (map == null)
-            {
-                return false;
-            }
             return map.IsWithinBounds(x, y, z);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): Time, Application (paths and scenes), Screen and
+// Stands in for the Unity engine (not rebuilt): Time, Application (paths and scenes), Screen and
 // Input (set by the host), PlayerPrefs (ints kept in a file under persistentDataPath), Resources
 // (what the host registers), Debug and WWW (local files, done at once).
 using System;
@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, fixedTime, realtimeSinceStartup;
+        public static float time, deltaTime, fixedTime;
         public static float fixedDeltaTime = 0.02f;
         public static float maximumDeltaTime = 1f / 3f;
         public static float timeScale = 1f;
@@ -17,7 +17,7 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            time = deltaTime = fixedTime = realtimeSinceStartup = 0f;
+            time = deltaTime = fixedTime = 0f;
             fixedDeltaTime = 0.02f;
             maximumDeltaTime = 1f / 3f;
             timeScale = 1f;
@@ -52,7 +52,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -95,7 +94,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out int v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -120,7 +118,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
     }
 
@@ -129,15 +126,11 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
             try { bytes = File.ReadAllBytes(path); }
-            catch (Exception e) { error = e.Message; }
+            catch (IOException) { }
         }
-        public string url { get; private set; }
         public byte[] bytes { get; private set; }
-        public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): GameObject, Component, Behaviour and MonoBehaviour,
+// Stands in for the Unity engine (not rebuilt): GameObject, Component, Behaviour and MonoBehaviour,
 // with Unity 4's component shortcuts and its messages (Awake, Start, SendMessage, Invoke,
 // coroutines) run by the simulated player loop in Host.
 using System;
@@ -156,26 +156,18 @@ namespace UnityEngine
         [NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, Time.time + time); }
-        public void CancelInvoke() { Host.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
-        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            return StartCoroutine((IEnumerator)Host.Call(this, methodName, value, value != null), methodName);
+            return StartCoroutine((IEnumerator)Host.Call(this, methodName, value, value != null));
         }
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var co = new Coroutine(this, routine, methodName);
+            var co = new Coroutine(this, routine);
             coroutines.Add(co);
             co.Advance();
             return co;
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines.ToArray()) if (co.methodName == methodName) co.Finish();
         }
         public void StopAllCoroutines()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player (not rebuilt): the host-side calls that play the engine's part.
+// Stands in for the Unity player (not rebuilt): the host-side calls that play the engine's part.
 // Host.Step(dt) runs one frame on a simulated clock (Start, FixedUpdate at Time.fixedDeltaTime
 // steps with plain physics, Update, Invoke, coroutines, end of frame, destruction);
 // Host.Run(seconds) runs frames; Host.Reset() empties the scene for a test; Host.Prefabs() and
@@ -68,17 +68,15 @@ namespace UnityEngine
 
         internal static List<GameObject> SceneObjects() { return scene.Where(g => !g.destroyed).ToList(); }
 
-        public static void Run(float seconds) { Run(seconds, 0.02f); }
-        public static void Run(float seconds, float frame)
+        public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 1e-5f; t += frame) Step(frame);
+            for (float t = 0; t < seconds - 1e-5f; t += 0.02f) Step();
         }
 
         public static void Step() { Step(0.02f); }
         public static void Step(float dt)
         {
             Time.frameCount++;
-            Time.realtimeSinceStartup += dt;
             float delta = Math.Min(dt, Time.maximumDeltaTime) * Time.timeScale;
 
             foreach (MonoBehaviour m in Live()) if (!m.started)
@@ -176,14 +174,6 @@ namespace UnityEngine
         {
             invokes.Add(new Invocation { target = m, method = method, time = time });
         }
-        internal static void CancelInvokes(MonoBehaviour m, string method)
-        {
-            invokes.RemoveAll(i => i.target == m && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour m, string method)
-        {
-            return invokes.Any(i => ReferenceEquals(i.target, m) && i.method == method);
-        }
 
         // Finds a message the way Unity does: by name, public or private, on the class or a base.
         // As in Unity's player, an exception in a script is logged and the frame goes on.
@@ -233,29 +223,27 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> routine = new Stack<IEnumerator>();
-        internal readonly string methodName;
+        readonly IEnumerator routine;
         internal object current;
         internal bool done;
         internal int yieldFrame;
         internal bool waitingNested { get { return current is Coroutine c && !c.done; } }
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.methodName = methodName;
-            if (routine == null) done = true;
-            else this.routine.Push(routine);
+            this.routine = routine;
+            done = routine == null;
         }
 
         internal void Advance()
         {
             if (done) return;
             bool more;
-            try { more = routine.Peek().MoveNext(); }
+            try { more = routine.MoveNext(); }
             catch (Exception e) { Debug.LogError(e); more = false; }
             if (!more) { Finish(); return; }
-            current = routine.Peek().Current;
+            current = routine.Current;
             yieldFrame = Time.frameCount;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): audio, animation, particles, renderers, GL, Gizmos
+// Stands in for the Unity engine (not rebuilt): audio, animation, particles, renderers, GL, Gizmos
 // and Camera keep state only (what plays, at which volume, pitch, speed and time); nothing is
 // heard or drawn.
 using System.Collections.Generic;
@@ -18,7 +18,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float time;
         public bool isPlaying { get; private set; }
         bool paused;
@@ -28,8 +27,6 @@ namespace UnityEngine
         public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; paused = false; time = 0f; }
         public void Pause() { if (isPlaying) paused = true; isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { clip = oneShot; volume = volumeScale; Play(); }
 
         // A clip with a length ends after it, unless it loops.
         internal void Advance(float dt)
@@ -93,7 +90,6 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { isPlaying = false; }
-        public bool IsPlaying(string name) { return isPlaying && playing == name; }
     }
 
     // Alive for startLifetime after it stops, or after duration when it does not loop.
@@ -137,16 +133,18 @@ namespace UnityEngine
         public readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
         public float startWidth, endWidth;
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetVertexCount(int count) { while (positions.Count < count) positions.Add(Vector3.zero); }
-        public void SetPosition(int index, Vector3 position) { SetVertexCount(index + 1); positions[index] = position; }
+        public void SetPosition(int index, Vector3 position)
+        {
+            while (positions.Count <= index) positions.Add(Vector3.zero);
+            positions[index] = position;
+        }
     }
 
     public static class GL
     {
         public const int LINES = 1;
-        public static int vertexCount;
-        public static void Begin(int mode) { vertexCount = 0; }
-        public static void Vertex3(float x, float y, float z) { vertexCount++; }
+        public static void Begin(int mode) { }
+        public static void Vertex3(float x, float y, float z) { }
         public static void End() { }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics (not rebuilt): forces change a Rigidbody's velocity and
+// Stands in for the Unity engine's physics (not rebuilt): forces change a Rigidbody's velocity and
 // each fixed step moves free bodies by velocity and gravity. Contacts are not detected: whoever
 // plays the physics delivers OnCollisionEnter/OnTriggerEnter with SendMessage. Raycast returns the
 // nearest box or sphere the ray meets (scale and rotation left out); OverlapSphere returns the
@@ -14,14 +14,12 @@ namespace UnityEngine
         Vector3 speed;
         bool stepped, moved;
         public bool useGravity = true;
-        public bool isKinematic;
         public float mass = 1f;
 
         public Vector3 velocity { get { return speed; } set { speed = value; stepped = false; } }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
@@ -52,7 +50,7 @@ namespace UnityEngine
 
         internal void Simulate(float dt)
         {
-            if (isKinematic || destroyed) return;
+            if (destroyed) return;
             if (useGravity) speed += Physics.gravity * dt;
             Vector3 before = transform.position;
             if (speed.sqrMagnitude > 0) transform.position = before + speed * dt;
@@ -64,7 +62,6 @@ namespace UnityEngine
     public class PhysicMaterial : Object
     {
         public float bounciness;
-        public float dynamicFriction = 0.6f, staticFriction = 0.6f;
     }
 
     public class Collider : Component
@@ -78,7 +75,6 @@ namespace UnityEngine
             get { return physicMaterial ?? (physicMaterial = new PhysicMaterial { name = gameObject.name + " (Instance)" }); }
             set { physicMaterial = value; }
         }
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
     }
 
     public class BoxCollider : Collider
@@ -101,7 +97,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.GetComponent<Rigidbody>(); } }
-        public Vector3 relativeVelocity;
     }
 
     public struct RaycastHit
@@ -186,6 +181,5 @@ namespace UnityEngine
             if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
-        public static bool GetIgnoreCollision(Collider a, Collider b) { return ignored.Contains((a, b)); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): Transform. World position is the parent's position
+// Stands in for the Unity engine (not rebuilt): Transform. World position is the parent's position
 // plus localPosition (the parents' rotation and scale are left out); children keep their order.
 using System;
 using System.Collections;
@@ -25,8 +25,6 @@ namespace UnityEngine
             get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         // As in Unity, a new parent keeps the world position and rotation.
         public Transform parent

@@ -60,7 +60,7 @@ namespace Game.Tests
         public void StarTiersQueueTheirBannerAndUnlockTheirAchievement(int world, int levels, int tokens, bool known, int tier)
         {
             int first = (world - 1) * 30 + 1;
-            Sql("UPDATE Levels SET Stars=3 WHERE LevelID>=" + first + " AND LevelID<" + (first + levels));
+            Sql("UPDATE Levels SET Stars=3 WHERE LevelID>=? AND LevelID<?", first, first + levels);
             if (known) Sql("UPDATE Achievements SET Unlocked=1 WHERE AchievementID=1");
             PlayerPrefs.SetInt("tokensWorld" + world, tokens);
             RegisterBanner();

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     // J16: each block kind's reaction, from the ball's contact or the block's own loop.
-    public class BlockReactionTests : GameTest
+    public class BlockReactionTests : PlayTest
     {
         LevelScene scene;
         GameObject ball;
@@ -67,16 +67,18 @@ namespace Game.Tests
         public void WoodDropsAStageAHitAndCountsItsBanner()
         {
             PlayerPrefs.SetInt("Wood_Destroyed", 49);
+            RegisterBanner();
             Open(1);
             Collide(At(7, 4));
             Host.Step();
             Assert.Equal("Block5", At(7, 4).name);
-            Assert.True(GameManager.instance.IsInvoking("MessageInvoke"));
             Collide(At(7, 4));
             Host.Step();
             Assert.Equal("EmptyBlock", At(7, 4).name);
             Assert.Equal(51, GameManager.instance.WoodBlocks);
             Assert.Equal(51, PlayerPrefs.GetInt("Wood_Destroyed"));
+            Host.Run(1.1f);
+            Assert.Equal("You destroyed 50 wood blocks!", BannerText());
         }
 
         [Theory]
@@ -270,7 +272,7 @@ namespace Game.Tests
                 Host.Step();
                 Vector3 d = ball.transform.position - magnet;
                 Assert.InRange(d.magnitude, 0.95f, 2.05f);
-                float angle = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg, step = angle - last;
+                float angle = (float)(System.Math.Atan2(d.y, d.x) * 180 / System.Math.PI), step = angle - last;
                 swept += step > 180 ? step - 360 : step < -180 ? step + 360 : step;
                 last = angle;
             }
@@ -295,12 +297,14 @@ namespace Game.Tests
         public void GroundBouncesAndCountsThePlantUnderIt()
         {
             PlayerPrefs.SetInt("PlantsHit", 199);
+            RegisterBanner();
             Open(1);
             Collide(At(4, 2));
             Assert.True(At(4, 2).GetComponentsInChildren<GroundUpHandler>()[0].animation.isPlaying);
             Assert.True(At(4, 1).GetComponentsInChildren<Animation>()[0].isPlaying);
             Assert.Equal(200, PlayerPrefs.GetInt("PlantsHit"));
-            Assert.True(GameManager.instance.IsInvoking("MessageInvoke"));
+            Host.Run(1.1f);
+            Assert.Equal("You hit 200 plants!", BannerText());
         }
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     // J1 boot and J2 database install and upgrade.
-    public class BootTests : GameTest
+    public class BootTests : PlayTest
     {
         GameObject background;
 
@@ -57,9 +57,11 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Played_Game", 24);
             Host.Reset();
             Application.persistentDataPath = dataPath;
-            GameManager game = StartGame();
+            RegisterBanner();
+            StartGame();
             Assert.Equal(25, PlayerPrefs.GetInt("Played_Game"));
-            Assert.True(game.IsInvoking("MessageInvoke"));
+            Host.Run(1.1f);
+            Assert.Equal("You played the game 25 times!", BannerText());
         }
 
         [Fact]

@@ -45,11 +45,12 @@ namespace Game.Tests
         }
 
         // A query on the player's database, read as Unity's SQLite kit reads it.
-        protected int ReadInt(string sql, string column)
+        protected int ReadInt(string sql, string column, params object[] values)
         {
             var db = new SQLiteDB();
             db.Open(PlayerDatabase);
             var query = new SQLiteQuery(db, sql);
+            Bind(query, values);
             int value = query.Step() ? query.GetInteger(column) : -1;
             query.Release();
             db.Close();
@@ -69,11 +70,16 @@ namespace Game.Tests
             var db = new SQLiteDB();
             db.Open(file);
             var query = new SQLiteQuery(db, sql);
-            foreach (object value in values)
-                if (value is int number) query.Bind(number); else query.Bind((string)value);
+            Bind(query, values);
             query.Step();
             query.Release();
             db.Close();
+        }
+
+        static void Bind(SQLiteQuery query, object[] values)
+        {
+            foreach (object value in values)
+                if (value is int number) query.Bind(number); else query.Bind((string)value);
         }
 
         public virtual void Dispose()

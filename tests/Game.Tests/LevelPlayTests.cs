@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     // A level opened with swipe controls, ready to shoot. Before Play a test may change the
     // player's database (Sql) or start the game to set its fields.
-    public abstract class LevelTest : GameTest
+    public abstract class LevelTest : PlayTest
     {
         protected LevelScene s;
 
@@ -181,7 +181,7 @@ namespace Game.Tests
         public void TheLastBallEndsTheLevelWithStarsFromTheOilLeft(int collected, string label, int meterStars, int stars, int oil, int resultMeterStars)
         {
             Sql("UPDATE Levels SET NumberOfBalls=1 WHERE LevelID=1");
-            Sql("INSERT INTO MapBlocks (BlockName, MapID, ColumnRow) VALUES " + string.Join(",", Enumerable.Range(9, 9).Select(y => "('Block6', 1, '9," + y + "')")));
+            for (int y = 9; y < 18; y++) Sql("INSERT INTO MapBlocks (BlockName, MapID, ColumnRow) VALUES (?, ?, ?)", "Block6", 1, "9," + y);
             Play(1);
             GameObject ball = Shoot();
             Hit(ball, At(3, 6));
@@ -207,19 +207,21 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(89, true)]
-        [InlineData(149, true)]
-        [InlineData(1999, true)]
-        [InlineData(90, false)]
-        public void CollectingOilQueuesTheBannerOfTheAmountReached(int before, bool banner)
+        [InlineData(89, "You collected 90 oil!")]
+        [InlineData(149, "You collected 150 oil!")]
+        [InlineData(1999, "You collected 2000 oil!")]
+        [InlineData(90, null)]
+        public void CollectingOilQueuesTheBannerOfTheAmountReached(int before, string banner)
         {
             InstallDatabase();
             PlayerPrefs.SetInt("Oil_Collected", before);
+            RegisterBanner();
             Play(2);
             Hit(Shoot(), At(4, 6));
             Host.Step();
             Assert.Equal(before + 1, PlayerPrefs.GetInt("Oil_Collected"));
-            Assert.Equal(banner, GameManager.instance.IsInvoking("MessageInvoke"));
+            Host.Run(1.1f);
+            Assert.Equal(banner, BannerText());
         }
 
         [Fact]

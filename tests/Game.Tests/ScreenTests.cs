@@ -59,7 +59,7 @@ namespace Game.Tests
             }
         }
 
-        bool PrisonOpen { get { return new[] { tokens.Bar1, tokens.Bar3, tokens.Bar5 }.All(b => b.animation.IsPlaying(b.name)); } }
+        bool PrisonOpen { get { return new[] { tokens.Bar1, tokens.Bar3, tokens.Bar5 }.All(b => b.animation.isPlaying && b.animation[b.name].enabled); } }
 
         // Six tokens before an open world: hidden buttons while the prison turns, then bars and buttons.
         [Theory]

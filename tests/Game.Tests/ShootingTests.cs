@@ -97,17 +97,19 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(299, true)]
-        [InlineData(499, true)]
-        [InlineData(300, false)]
-        public void TheThreeHundredthAndFiveHundredthShotQueueTheirBanner(int before, bool banner)
+        [InlineData(299, "You shot 300 balls!")]
+        [InlineData(499, "You shot 500 balls!")]
+        [InlineData(300, null)]
+        public void TheThreeHundredthAndFiveHundredthShotQueueTheirBanner(int before, string banner)
         {
             InstallDatabase();
             PlayerPrefs.SetInt("Balls_Shot", before);
+            RegisterBanner();
             Play(1);
             Shoot();
             Assert.Equal(before + 1, PlayerPrefs.GetInt("Balls_Shot"));
-            Assert.Equal(banner, GameManager.instance.IsInvoking("MessageInvoke"));
+            Host.Run(1.1f);
+            Assert.Equal(banner, BannerText());
         }
 
         // Level 1 (type "1") allows its five balls plus those purchased; level 5 (type "2") has no end.

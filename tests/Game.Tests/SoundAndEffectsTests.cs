@@ -171,8 +171,9 @@ namespace Game.Tests
             blades.parent = fan;
             blades.gameObject.AddComponent<FanRotator>();
             Host.Run(0.06f);
-            Assert.InRange(blades.eulerAngles.y, 29.99f, 30.01f);
-            Assert.InRange(blades.eulerAngles.x + blades.eulerAngles.z, -0.01f, 0.01f);
+            Quaternion turned = blades.rotation, expected = Quaternion.Euler(0, 30, 0);
+            float alike = turned.x * expected.x + turned.y * expected.y + turned.z * expected.z + turned.w * expected.w;
+            Assert.InRange(System.Math.Abs(alike), 0.9999f, 1.0001f);
         }
 
         [Fact]
