@@ -1,7 +1,8 @@
 // The start: does the Unity player's part for the splash scene and no more. It sets the paths
 // and the screen, registers the prefabs Prefabs/GameManager and Prefabs/AchievementsRoot (the
-// achievement banner, with what GameManager.AddMsg and DestroyAfterDelay look up), opens the splash scene (LoadLevel with
-// its background, CopyDBFile), runs frames until MainMenu is loaded and prints what the game holds.
+// achievement banner, with what GameManager.AddMsg and DestroyAfterDelay look up), opens the
+// splash scene (LoadLevel with its background, CopyDBFile), runs frames until MainMenu is loaded
+// and prints what the game holds.
 // Usage: dotnet run --project examples/Host [data folder]
 using System;
 using System.IO;

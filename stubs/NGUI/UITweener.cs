@@ -19,7 +19,7 @@ public abstract class UITweener : MonoBehaviour
     public string callWhenFinished;
 
     // Whether the tween has had its first update since it was made or reset.
-    private bool started;
+    private bool begun;
 
     // Seconds run since the first update, the delay included.
     private float elapsed;
@@ -28,7 +28,7 @@ public abstract class UITweener : MonoBehaviour
     // has passed again).
     public void Reset()
     {
-        started = false;
+        begun = false;
         elapsed = 0f;
     }
 
@@ -36,9 +36,9 @@ public abstract class UITweener : MonoBehaviour
     // value is put at its start on that frame.
     private void Update()
     {
-        if (!started)
+        if (!begun)
         {
-            started = true;
+            begun = true;
             elapsed = 0f;
         }
         else

@@ -131,6 +131,5 @@ namespace UnityEngine
             catch (IOException) { }
         }
         public byte[] bytes { get; private set; }
-        public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 }

@@ -4,6 +4,7 @@
 // nearest box or sphere the ray meets (scale and rotation left out); OverlapSphere returns the
 // colliders whose objects lie within the radius.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -116,17 +117,13 @@ namespace UnityEngine
             hitInfo = default(RaycastHit);
             Vector3 way = direction.normalized;
             bool found = false;
-            foreach (GameObject g in Host.SceneObjects())
+            foreach (Collider col in EnabledColliders())
             {
-                if (!g.activeInHierarchy || ((1 << g.layer) & layerMask) == 0) continue;
-                foreach (Component c in g.components)
-                {
-                    float t;
-                    if (!(c is Collider col) || !col.enabled || !Enters(col, origin, way, out t) || t > distance) continue;
-                    if (found && t >= hitInfo.distance) continue;
-                    hitInfo = new RaycastHit { point = origin + way * t, distance = t, collider = col };
-                    found = true;
-                }
+                float t;
+                if (((1 << col.gameObject.layer) & layerMask) == 0 || !Enters(col, origin, way, out t) || t > distance) continue;
+                if (found && t >= hitInfo.distance) continue;
+                hitInfo = new RaycastHit { point = origin + way * t, distance = t, collider = col };
+                found = true;
             }
             return found;
         }
@@ -167,19 +164,15 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            var found = new List<Collider>();
-            foreach (GameObject g in Host.SceneObjects())
-                if (g.activeInHierarchy && Vector3.Distance(g.transform.position, position) <= radius)
-                    foreach (Component c in g.components)
-                        if (c is Collider col && col.enabled) found.Add(col);
-            return found.ToArray();
+            return EnabledColliders().Where(c => Vector3.Distance(c.transform.position, position) <= radius).ToArray();
         }
 
-        public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
+        // The enabled colliders of the scene's active objects.
+        static IEnumerable<Collider> EnabledColliders()
         {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
-            else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+            return Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled);
         }
+
+        public static void IgnoreCollision(Collider a, Collider b) { ignored.Add((a, b)); ignored.Add((b, a)); }
     }
 }
