@@ -47,14 +47,7 @@ namespace Game.Tests
         // A query on the player's database, read as Unity's SQLite kit reads it.
         protected int ReadInt(string sql, string column, params object[] values)
         {
-            var db = new SQLiteDB();
-            db.Open(PlayerDatabase);
-            var query = new SQLiteQuery(db, sql);
-            Bind(query, values);
-            int value = query.Step() ? query.GetInteger(column) : -1;
-            query.Release();
-            db.Close();
-            return value;
+            return Query(PlayerDatabase, sql, (query, row) => row ? query.GetInteger(column) : -1, values);
         }
 
         // A statement on the player's database, installed first when missing.
@@ -67,19 +60,21 @@ namespace Game.Tests
         // A statement run on a database file, its values bound as Unity's SQLite kit binds them.
         protected static void Run(string file, string sql, params object[] values)
         {
+            Query(file, sql, (query, row) => 0, values);
+        }
+
+        // Runs the statement once and reads the query with whether it gave a row.
+        protected static T Query<T>(string file, string sql, Func<SQLiteQuery, bool, T> read, params object[] values)
+        {
             var db = new SQLiteDB();
             db.Open(file);
             var query = new SQLiteQuery(db, sql);
-            Bind(query, values);
-            query.Step();
-            query.Release();
-            db.Close();
-        }
-
-        static void Bind(SQLiteQuery query, object[] values)
-        {
             foreach (object value in values)
                 if (value is int number) query.Bind(number); else query.Bind((string)value);
+            T result = read(query, query.Step());
+            query.Release();
+            db.Close();
+            return result;
         }
 
         public virtual void Dispose()

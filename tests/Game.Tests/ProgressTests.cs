@@ -8,14 +8,8 @@ namespace Game.Tests
     {
         protected string Unlocked()
         {
-            var db = new SQLiteDB();
-            db.Open(PlayerDatabase);
-            var query = new SQLiteQuery(db, "SELECT group_concat(AchievementID) AS Ids FROM Achievements WHERE Unlocked=1");
-            query.Step();
-            string ids = query.GetString("Ids");
-            query.Release();
-            db.Close();
-            return ids;
+            return Query(PlayerDatabase, "SELECT group_concat(AchievementID) AS Ids FROM Achievements WHERE Unlocked=1",
+                (query, row) => query.GetString("Ids"));
         }
 
         // Root -> AchievementPanel (slides) -> Frame -> Content -> Label, SoundAchievement.
