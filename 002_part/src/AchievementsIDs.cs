@@ -1,6 +1,6 @@
 /// <summary>
 /// AchievementID values of the Achievements table, paired with the rows whose amounts
-/// AchievementsManager checks. Wood rows 9 and 10 both unlock DESTROY_100_WOOD_BLOCKS.
+/// AchievementsManager checks.
 /// </summary>
 public static class AchievementsIDs
 {
@@ -12,6 +12,7 @@ public static class AchievementsIDs
 	public const int GET_ALL_STARS_IN_WORLD_2 = 6;
 	public const int SHOOT_300_BALLS = 7;
 	public const int SHOOT_500_BALLS = 8;
+	public const int DESTROY_50_WOOD_BLOCKS = 9;
 	public const int DESTROY_100_WOOD_BLOCKS = 10;
 	public const int DESTROY_50_BOMBS = 11;
 	public const int DESTROY_50_BALLS_WITH_SPIKES = 12;

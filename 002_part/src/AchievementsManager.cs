@@ -191,22 +191,21 @@ public class AchievementsManager
 	// Unlock Wood achievements
 	public void CheckForWoodAchievements()
 	{
-		// Both wood rows below unlock the same achievement, so the early return covers both.
+		// The top wood tier is unlocked only with the lower one, so the early return covers both.
 		if (GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_100_WOOD_BLOCKS) == 1) 
 		{		
 			return;		
 		}
-		// Send the most difficult achievement to the database
+		// Send the lower achievement to the database
 		if (GameManager.instance.WoodBlocks >= this.getAchievementByID (9).amount) 
 		{
-			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_100_WOOD_BLOCKS) == 0 )
+			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_50_WOOD_BLOCKS) == 0 )
 			{
-				GameManager.instance.db.updateAchievements(AchievementsIDs.DESTROY_100_WOOD_BLOCKS); 
+				GameManager.instance.db.updateAchievements(AchievementsIDs.DESTROY_50_WOOD_BLOCKS); 
 			}	
 		}
 		
-		// Not an else branch: both checks run, but they write the same id and the unlocked flag
-		// keeps it to one write.
+		// Not an else branch: both checks run, so a count past both amounts unlocks both tiers.
 		if(GameManager.instance.WoodBlocks >= this.getAchievementByID (10).amount)
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_100_WOOD_BLOCKS) == 0 )
