@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class MagnetMinusBlock : BlockInfo {
 	
@@ -18,6 +19,7 @@ public class MagnetMinusBlock : BlockInfo {
 	private OrbitalEllipse ellipse;
 	private OrbitState orbitState;
 	private GameObject oldBall;
+	private List<GameObject> capturedBalls = new List<GameObject>();
 
 	public GameObject soundManager;
 
@@ -52,9 +54,9 @@ public class MagnetMinusBlock : BlockInfo {
 				// Balls are matched by their instantiated object name, so other names are never
 				// captured.
 				if (hit.gameObject.name == "BasicBall(Clone)" || hit.gameObject.name == "ExtraBall(Clone)") {
-					// The same ball is captured only once. A capture happens only when nothing has
-					// been captured yet or a different ball enters the radius.
-					if(enteredOrbit == false || oldBall != hit.gameObject){
+					// The same ball is captured only once: a capture happens only for a ball that
+					// has not been captured yet.
+					if(!capturedBalls.Contains(hit.gameObject)){
 						if(hit.transform.position.x < this.transform.position.x){
 							counterclockwise = true;
 						}else{
@@ -73,6 +75,7 @@ public class MagnetMinusBlock : BlockInfo {
 
 						hit.rigidbody.AddForce(orbitState.velocity, ForceMode.VelocityChange);
 						oldBall = hit.gameObject;
+						capturedBalls.Add(hit.gameObject);
 						enteredOrbit = true;
 						StartCoroutine("Orbit", hit);
 						soundManager.GetComponent<SoundManager>().PlayBeamerSound();
@@ -86,7 +89,7 @@ public class MagnetMinusBlock : BlockInfo {
 	}
 
 	public IEnumerator Orbit(Collider hit){
-		while(oldBall.gameObject != null){
+		while(hit != null){
 			if (hit != null){
 				Orbiting = true;
 				Vector3 difference = (hit.transform.position - this.transform.position);

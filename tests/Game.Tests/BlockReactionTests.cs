@@ -256,27 +256,46 @@ namespace Game.Tests
             Assert.True(ball.rigidbody.velocity.x < 0 && ball.rigidbody.velocity.y > 0);
         }
 
-        [Theory]
-        [InlineData(2f, -1)]
-        [InlineData(-2f, 1)]
-        public void AMagnetMinusCapturesTheBallIntoAnOrbitAndPullsItRound(float side, int turn)
+        // Two balls either side of the minus magnet (the second drifting, so it is not taken for
+        // asleep): each is captured once and goes round its own way, and the one left keeps being
+        // pulled round when the other is gone.
+        [Fact]
+        public void AMagnetMinusCapturesEachBallOnceIntoAnOrbitAndPullsItRound()
         {
             Open(2);
             Vector3 magnet = At(1, 1).transform.position;
+            GameObject other = (GameObject)Object.Instantiate(Resources.Load("Prefabs/BasicBall"));
             ball.transform.parent = null;
-            ball.transform.position = magnet + new Vector3(side, 0, 0);
+            ball.transform.position = magnet + new Vector3(2, 0, 0);
+            other.transform.position = magnet + new Vector3(-2, 0, 0);
+            other.rigidbody.velocity = new Vector3(0, 0.1f, 0);
             Host.Step();
-            float swept = 0, last = side > 0 ? 0 : 180;
-            for (int i = 0; i < 60; i++)
+            Host.Step();
+            float[] swept = Orbits(magnet, ball, other);
+            Assert.True(swept[0] <= -360 && swept[1] >= 360, "swept " + swept[0] + ", " + swept[1]);
+            Object.Destroy(other);
+            swept = Orbits(magnet, ball);
+            Assert.True(swept[0] <= -360, "swept " + swept[0]);
+        }
+
+        // The angle each ball sweeps round the magnet in 60 frames, staying in its orbit.
+        static float[] Orbits(Vector3 magnet, params GameObject[] balls)
+        {
+            var swept = new float[balls.Length];
+            var last = new float[balls.Length];
+            for (int i = 0; i <= 60; i++)
             {
-                Host.Step();
-                Vector3 d = ball.transform.position - magnet;
-                Assert.InRange(d.magnitude, 0.95f, 2.05f);
-                float angle = (float)(System.Math.Atan2(d.y, d.x) * 180 / System.Math.PI), step = angle - last;
-                swept += step > 180 ? step - 360 : step < -180 ? step + 360 : step;
-                last = angle;
+                if (i > 0) Host.Step();
+                for (int j = 0; j < balls.Length; j++)
+                {
+                    Vector3 d = balls[j].transform.position - magnet;
+                    if (i > 0) Assert.InRange(d.magnitude, 0.95f, 2.05f);
+                    float angle = (float)(System.Math.Atan2(d.y, d.x) * 180 / System.Math.PI), step = angle - last[j];
+                    if (i > 0) swept[j] += step > 180 ? step - 360 : step < -180 ? step + 360 : step;
+                    last[j] = angle;
+                }
             }
-            Assert.True(swept * turn >= 360, "swept " + swept);
+            return swept;
         }
 
         [Fact]
