@@ -8,8 +8,7 @@ public class IceBlock : BlockInfo {
     // Use this for initialization
     void Start()
     {
-
-
+        base.Start();
     }
 
     void Update()

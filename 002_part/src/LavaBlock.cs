@@ -5,6 +5,7 @@ public class LavaBlock : BlockInfo
 {
 	public LavaBlock(){}
 	void Start () {
+		base.Start();
 	}
 
 	void Update () {

@@ -7,7 +7,7 @@ public class MagnetPlusBlock : BlockInfo
 
 	// Use this for initialization
 	void Start () {
-	
+		base.Start();
 	}
 	
 	// Update is called once per frame

@@ -9,6 +9,7 @@ public class MetalBlock : BlockInfo {
 
 	// Use this for initialization
 	void Start () {
+		base.Start();
 	}
 	
 	// Update is called once per frame

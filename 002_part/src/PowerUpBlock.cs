@@ -11,6 +11,7 @@ public class PowerUpBlock : BlockInfo
 	void Start()
     {
         timerLabel = GameObject.Find("TimerLabel");
+        base.Start();
 	}
 
     // Update is called once per frame

@@ -65,12 +65,13 @@ namespace Game.Tests
         [Fact]
         public void EachBlockTakesTheFieldsOfItsRow()
         {
-            Sql("UPDATE MapBlocks SET MoveLeft=1, MoveRight=3, PatrolAxis=1, XOffset='0.5', YOffset='-0.25', Speed='1.5' WHERE MapID=2 AND ColumnRow='8,1'");
+            Sql("UPDATE MapBlocks SET MoveLeft=1, MoveRight=3, PatrolAxis=1, XOffset='0.5', YOffset='-0.25', Speed='1.5' WHERE MapID=2 AND ColumnRow IN ('8,1', '6,8', '5,8', '8,3', '2,6')");
             Sql("UPDATE MapBlocks SET SpikeRotation=3, LaserRotation=2, FlowerOff='0.4', FlowerOn='1.5', FlowerHeat='0.6' WHERE MapID=2");
             Play(2);
             BlockInfo slope = At(8, 1).GetComponent<BlockInfo>();
             Assert.Equal((1, 3, PatrollingEntity.PatrolAxis.Y, 0.5f, -0.25f, 1.5f), (slope.MovingLeft, slope.MovingRight, slope.patrolAxis, slope.xOffset, slope.yOffset, slope.Speed));
-            Assert.True(slope.blockChild.GetComponent<OCDPatrollingEntity>().enabled);
+            Assert.All(new[] { At(8, 1), At(6, 8), At(5, 8), At(8, 3), At(2, 6) },
+                block => Assert.True(block.GetComponent<BlockInfo>().blockChild.GetComponent<OCDPatrollingEntity>().enabled));
             Assert.Equal(FanBlock.FanRotaion.Right, At(5, 5).GetComponent<FanBlock>().fanRotation);
             Assert.Equal(PortalBlock.PortalColor.Orange, At(2, 8).GetComponent<PortalBlock>().portalColor);
             LaserBlock laser = At(1, 8).GetComponent<LaserBlock>();
