@@ -736,11 +736,11 @@ public class BallController : MonoBehaviour
 		}
 
 		// Only level type "1" runs out of balls: the level's own allowance plus purchased balls;
-		// the level ends when the last tracked ball is destroyed.
+		// the level ends when the last tracked ball is destroyed, unless it has already ended.
 		bool finishedBalls = ballsShot >= GameManager.instance.lvlManager.getNumberOfBallsByID(GameManager.instance.currentLevel) + localPurchasedBalls 
 			&& level.type == "1";
 
-		if(finishedBalls && balls.Count == 1)
+		if(finishedBalls && balls.Count == 1 && !gameFinished)
 		{
 			gameFinished = true;
 			// Here the fraction counts only oil left, not destroyed oil, unlike finishGame and

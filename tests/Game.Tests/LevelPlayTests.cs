@@ -207,6 +207,21 @@ namespace Game.Tests
             Assert.Equal(stars == 0 ? 1 : 0, PlayerPrefs.GetInt("LoseGames"));
         }
 
+        // Level 5 as a level of two balls: the first sets off the bombs, which burst one oil; the
+        // last collects the other, which ends the level once, lost with half the oil burst.
+        [Fact]
+        public void TheLastBallCollectingTheLastOilEndsTheLevelOnce()
+        {
+            Sql("UPDATE Levels SET Type='1', NumberOfBalls=2 WHERE LevelID=5");
+            Play(5);
+            Hit(Shoot(), At(4, 4));
+            Host.Run(0.5f);
+            Hit(Shoot(), At(6, 6));
+            Host.Run(1.1f);
+            Assert.Equal((true, false), (s.loseMenu.activeSelf, s.winMenu.activeSelf));
+            Assert.Equal(1, PlayerPrefs.GetInt("LoseGames"));
+        }
+
         [Theory]
         [InlineData(89, "You collected 90 oil!")]
         [InlineData(149, "You collected 150 oil!")]
