@@ -558,7 +558,7 @@ public class DatabaseGetter
             // The map is then read back at the same cell on layer 0, because the block stored
             // there is the one whose components get configured.
             map.SetBlockAt(System.Convert.ToInt16(rc[0]), System.Convert.ToInt16(rc[1]), 0, bloc, true);
-            b.SetVariant(qr.GetInteger("BlockVariant"));
+            bloc.SetVariant(qr.GetInteger("BlockVariant"));
 
             Block block = map.GetBlockAt(System.Convert.ToInt16(rc[0]), System.Convert.ToInt16(rc[1]), 0);
             block.gameObject.GetComponent<BlockInfo>().MovingLeft = qr.GetInteger("MoveLeft");
