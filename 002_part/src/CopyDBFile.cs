@@ -33,7 +33,7 @@ public class CopyDBFile : MonoBehaviour
         yield return StartCoroutine(Download(www));   
         dataByte = www.bytes;
            
-        if(dataByte != null)
+        if(dataByte != null && dataByte.Length > 0)
         {
             string filename = Application.persistentDataPath + "/OilDB2.db";
             // First run: the bundled bytes become the player database as they are, with no version

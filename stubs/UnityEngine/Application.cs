@@ -121,14 +121,14 @@ namespace UnityEngine
         public static void LogError(object message) { Console.WriteLine(message); }
     }
 
-    // Reads a local path or file:// URL at once; bytes is null when it can't be read.
+    // Reads a local path or file:// URL at once; bytes is empty when it can't be read, as in Unity.
     public class WWW
     {
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
             try { bytes = File.ReadAllBytes(path); }
-            catch (IOException) { }
+            catch (IOException) { bytes = new byte[0]; }
         }
         public byte[] bytes { get; private set; }
     }
