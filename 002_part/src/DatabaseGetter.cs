@@ -20,8 +20,8 @@ public class DatabaseGetter
     }
 
     /// <summary>
-    /// Returns null when opening fails. Every query method then throws inside its try block and
-    /// falls back to its default value. The log text is built but never written.
+    /// Returns null when opening fails, after logging why. Every query method then throws inside its
+    /// try block and falls back to its default value.
     /// </summary>
     private SQLiteDB getDBFile()
     {       
@@ -39,6 +39,7 @@ public class DatabaseGetter
         {
             log += "\nTest Fail with Exception " + e.ToString();
             log += "\n\n Did you copy db into StreamingAssets ?\n";
+            Debug.Log(log);
             return null;
         }
     }
@@ -75,9 +76,8 @@ public class DatabaseGetter
 
 
 	/// <summary>
-	/// Only the first Settings row is read; the method returns from inside the loop. Because of
-	/// that early return, Release is skipped whenever a row exists. No row or an error both give
-	/// false.
+	/// Only the first Settings row is read; the method returns from inside the loop, after
+	/// releasing the query. No row or an error both give false.
 	/// </summary>
 	public bool getSoundSettings() {
 
@@ -87,7 +87,9 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Settings;");
             while (qr.Step())
             {
-                return ((qr.GetInteger("Sound") == 1) ? true : false);            
+                bool sound = ((qr.GetInteger("Sound") == 1) ? true : false);
+                qr.Release();
+                return sound;
             }
             qr.Release();
         }
@@ -109,7 +111,9 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Settings;");
             while (qr.Step())
             {
-                return qr.GetInteger("ControlType");
+                int controlType = qr.GetInteger("ControlType");
+                qr.Release();
+                return controlType;
             }
             qr.Release();
         }
@@ -129,7 +133,9 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Settings;");
             while (qr.Step())
             {
-                return qr.GetString("Language");
+                string language = qr.GetString("Language");
+                qr.Release();
+                return language;
             }
             qr.Release();
         }
@@ -264,7 +270,6 @@ public class DatabaseGetter
 	}
     /// <summary>
     /// An unknown ID and a query error both return 0, so neither can be told apart from "locked".
-    /// The query is not released when a row is found.
     /// </summary>
     public int isAchievementUnlocked(int achievementID)
     {
@@ -273,8 +278,11 @@ public class DatabaseGetter
            SQLiteQuery qr = new SQLiteQuery(db,"SELECT * FROM Achievements WHERE AchievementID='" + achievementID + "';");
             while (qr.Step())
             {
-                return qr.GetInteger("Unlocked");
+                int unlocked = qr.GetInteger("Unlocked");
+                qr.Release();
+                return unlocked;
             }            
+            qr.Release();
         }
         catch
         {
@@ -294,8 +302,11 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Achievements WHERE AchievementID='" + achievementID + "';");
             while (qr.Step())
             {
-                return qr.GetString("AfterDescription");
+                string value = qr.GetString("AfterDescription");
+                qr.Release();
+                return value;
             }
+            qr.Release();
         }
         catch
         {
@@ -311,8 +322,11 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Achievements WHERE AchievementID='" + achievementID + "';");
             while (qr.Step())
             {
-                return qr.GetString("IconName");
+                string value = qr.GetString("IconName");
+                qr.Release();
+                return value;
             }
+            qr.Release();
         }
         catch
         {
@@ -328,8 +342,11 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Achievements WHERE AchievementID='" + achievementID + "';");
             while (qr.Step())
             {
-                return qr.GetString("GameCenterID");
+                string value = qr.GetString("GameCenterID");
+                qr.Release();
+                return value;
             }
+            qr.Release();
         }
         catch
         {
@@ -346,8 +363,11 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Achievements WHERE AchievementID='" + achievementID + "';");
             while (qr.Step())
             {
-                return qr.GetString("AndroidID");
+                string value = qr.GetString("AndroidID");
+                qr.Release();
+                return value;
             }
+            qr.Release();
         }
         catch
         {
@@ -410,8 +430,11 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Levels WHERE LevelID='" + levelID + "';");
             while (qr.Step())
             {
-                return qr.GetInteger("Unlocked");
+                int unlocked = qr.GetInteger("Unlocked");
+                qr.Release();
+                return unlocked;
             }
+            qr.Release();
         }
         catch
         {
@@ -429,8 +452,11 @@ public class DatabaseGetter
         SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Levels WHERE LevelID='" + levelID + "';");
             while (qr.Step())
             {
-                return qr.GetInteger("Stars");
+                int stars = qr.GetInteger("Stars");
+                qr.Release();
+                return stars;
             }
+        qr.Release();
         return 0;
     }
 
