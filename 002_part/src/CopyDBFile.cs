@@ -268,11 +268,11 @@ public class CopyDBFile : MonoBehaviour
                     }
                     tempQr.Release();
 
-					// Both connections are closed only on the merge path. The scratch file stays
-					// on disk and is overwritten on the next start.
-					db.Close();
-					tempDb.Close();
 	            } 
+				// Both connections are closed, merged or not. The scratch file stays on disk and
+				// is overwritten on the next start.
+				db.Close();
+				tempDb.Close();
     
             }
         }
