@@ -23,8 +23,9 @@ public class JumperBlock : BlockInfo {
         UISprite jumperSprite = gameObject.transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<UISprite>();
         jumperSprite.spriteName = "Jumper_Orange";
 
-        // Each hit schedules its own revert, so rapid hits can turn the pad green 0.2 s after the
-        // first hit.
+        // A new hit cancels the revert of the one before, so the pad turns green 0.2 s after the
+        // last hit.
+        CancelInvoke("RevertJumper");
         Invoke("RevertJumper", 0.2f);
 
         UITweener[] tweens = this.gameObject.GetComponentsInChildren<UITweener>();

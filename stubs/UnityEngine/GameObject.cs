@@ -156,6 +156,7 @@ namespace UnityEngine
         [NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, Time.time + time); }
+        public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)

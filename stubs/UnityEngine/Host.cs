@@ -175,6 +175,11 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = m, method = method, time = time });
         }
 
+        internal static void CancelInvoke(MonoBehaviour m, string method)
+        {
+            invokes.RemoveAll(i => i.target == m && i.method == method);
+        }
+
         // Finds a message the way Unity does: by name, public or private, on the class or a base.
         // As in Unity's player, an exception in a script is logged and the frame goes on.
         internal static object Call(MonoBehaviour m, string name, object arg, bool withArg)
