@@ -52,9 +52,8 @@ public class BallsCounter : MonoBehaviour {
 
 		if(GameManager.instance != null)
 		{
-			// Once the row has no children, calls do nothing, so extra calls never index an empty
-			// list.
-			if(balls.GetChildCount() == 0)
+			// Once no icon is left, calls do nothing, so extra calls never index an empty list.
+			if(ballsArray.Count == 0)
 			{
 				return;
 			}
