@@ -128,9 +128,10 @@ public class ExplosionBlock : BlockInfo {
         // Empty cells give no block and are skipped.
         if (target)
         {
-            if (target.gameObject.tag == "ExplosionObstacle" && target.gameObject.GetComponent<ExplosionBlock>().destroyed == false) {
+            if (target.gameObject.tag == "ExplosionObstacle" && target.gameObject.GetComponent<ExplosionBlock>().destroyed == false
+                && !target.gameObject.GetComponent<ExplosionBlock>().exploded) {
                 // Chain reaction. The neighbour bomb explodes on its own next Update, with the
-                // same ball.
+                // same ball; one already hit is not hit again.
                 target.gameObject.GetComponent<ExplosionBlock>().Hit(true, ball);
             }
             else if (target.gameObject.tag == "Oil" && target.gameObject.GetComponent<OilBlock>().destroyed == false) {
