@@ -193,6 +193,7 @@ public class GameManager : MonoBehaviour
         Multiball = PlayerPrefs.GetInt("Multiball");
         LoseGames = PlayerPrefs.GetInt("LoseGames");
         PlantsHit = PlayerPrefs.GetInt("PlantsHit");
+        superNinjasPurchasedNumber = PlayerPrefs.GetInt("PurchasedNinjas");
 
         // A missing PlayerPrefs key reads as 0, so on a fresh install every counter and purchase
         // flag starts at 0.
