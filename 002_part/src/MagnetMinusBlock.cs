@@ -15,10 +15,8 @@ public class MagnetMinusBlock : BlockInfo {
 	private float startingAngle;
 	public bool counterclockwise;
 	private float apsisDistance = 1f;
-	private bool enteredOrbit = false;
 	private OrbitalEllipse ellipse;
 	private OrbitState orbitState;
-	private GameObject oldBall;
 	private List<GameObject> capturedBalls = new List<GameObject>();
 
 	public GameObject soundManager;
@@ -74,9 +72,7 @@ public class MagnetMinusBlock : BlockInfo {
 						hit.rigidbody.velocity = (hit.rigidbody.velocity) / 4;
 
 						hit.rigidbody.AddForce(orbitState.velocity, ForceMode.VelocityChange);
-						oldBall = hit.gameObject;
 						capturedBalls.Add(hit.gameObject);
-						enteredOrbit = true;
 						StartCoroutine("Orbit", hit);
 						soundManager.GetComponent<SoundManager>().PlayBeamerSound();
 						// At most one ball is captured per frame.
