@@ -281,18 +281,19 @@ namespace Game.Tests
         // The angle each ball sweeps round the magnet in 60 frames, staying in its orbit.
         static float[] Orbits(Vector3 magnet, params GameObject[] balls)
         {
+            System.Func<GameObject, float> angle = b => (float)(System.Math.Atan2(
+                b.transform.position.y - magnet.y, b.transform.position.x - magnet.x) * 180 / System.Math.PI);
             var swept = new float[balls.Length];
-            var last = new float[balls.Length];
-            for (int i = 0; i <= 60; i++)
+            float[] last = balls.Select(angle).ToArray();
+            for (int i = 0; i < 60; i++)
             {
-                if (i > 0) Host.Step();
+                Host.Step();
                 for (int j = 0; j < balls.Length; j++)
                 {
-                    Vector3 d = balls[j].transform.position - magnet;
-                    if (i > 0) Assert.InRange(d.magnitude, 0.95f, 2.05f);
-                    float angle = (float)(System.Math.Atan2(d.y, d.x) * 180 / System.Math.PI), step = angle - last[j];
-                    if (i > 0) swept[j] += step > 180 ? step - 360 : step < -180 ? step + 360 : step;
-                    last[j] = angle;
+                    Assert.InRange((balls[j].transform.position - magnet).magnitude, 0.95f, 2.05f);
+                    float now = angle(balls[j]), step = now - last[j];
+                    swept[j] += step > 180 ? step - 360 : step < -180 ? step + 360 : step;
+                    last[j] = now;
                 }
             }
             return swept;
