@@ -79,21 +79,21 @@ public class AchievementsManager
 			Debug.Log("Unlocking in 1");
 			// The branches run from the highest threshold down, so one call unlocks at most one
 			// tier; a lower tier skipped here is not unlocked by later calls.
-			if(totalStars-tokensWorld1 >= this.getAchievementByID (5).amount)
+			if(totalStars-tokensWorld1 >= this.getAchievementByID (AchievementsIDs.GET_ALL_STARS_IN_WORLD_1).amount)
 			{
 				if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.GET_ALL_STARS_IN_WORLD_1) == 0 )
 				{
 					GameManager.instance.db.updateAchievements(AchievementsIDs.GET_ALL_STARS_IN_WORLD_1); 
 				}																					
 			}
-			else if(totalStars-tokensWorld1 >= this.getAchievementByID (2).amount)
+			else if(totalStars-tokensWorld1 >= this.getAchievementByID (AchievementsIDs.GET_60_STARS_IN_WORLD_1).amount)
 			{
 				if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.GET_60_STARS_IN_WORLD_1) == 0)
 				{
 					GameManager.instance.db.updateAchievements(AchievementsIDs.GET_60_STARS_IN_WORLD_1);
 				}
 			}
-			else if(totalStars-tokensWorld1 >= this.getAchievementByID (1).amount)
+			else if(totalStars-tokensWorld1 >= this.getAchievementByID (AchievementsIDs.GET_30_STARS_IN_WORLD_1).amount)
 			{
 				if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.GET_30_STARS_IN_WORLD_1) == 0)
 				{
@@ -106,21 +106,21 @@ public class AchievementsManager
 			int tokensWorld2 = GameManager.instance.GetTokensByWorldId(worldID);
 			tokensWorld2*=3;
 			Debug.Log("Unlocking in 2");
-			if(totalStars-tokensWorld2 >= this.getAchievementByID (6).amount)
+			if(totalStars-tokensWorld2 >= this.getAchievementByID (AchievementsIDs.GET_ALL_STARS_IN_WORLD_2).amount)
 			{
 				if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.GET_ALL_STARS_IN_WORLD_2) == 0)
 				{
 					GameManager.instance.db.updateAchievements(AchievementsIDs.GET_ALL_STARS_IN_WORLD_2);
 				}
 			}
-			else if(totalStars-tokensWorld2 >= this.getAchievementByID (4).amount)
+			else if(totalStars-tokensWorld2 >= this.getAchievementByID (AchievementsIDs.GET_60_STARS_IN_WORLD_2).amount)
 			{
 				if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.GET_60_STARS_IN_WORLD_2) == 0)
 				{
 					GameManager.instance.db.updateAchievements(AchievementsIDs.GET_60_STARS_IN_WORLD_2); 
 				}
 			}
-			else if(totalStars-tokensWorld2 >= this.getAchievementByID (3).amount)
+			else if(totalStars-tokensWorld2 >= this.getAchievementByID (AchievementsIDs.GET_30_STARS_IN_WORLD_2).amount)
 			{
 				if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.GET_30_STARS_IN_WORLD_2) == 0)
 				{
@@ -142,20 +142,20 @@ public class AchievementsManager
 			return;
 		} 
 		// Send the most difficult achievement to the database
-		if (GameManager.instance.OilCollected >= this.getAchievementByID (18).amount) 
+		if (GameManager.instance.OilCollected >= this.getAchievementByID (AchievementsIDs.COLLECT_2000_OIL).amount) 
 		{
 			if (GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.COLLECT_2000_OIL) == 0) {
 				GameManager.instance.db.updateAchievements (AchievementsIDs.COLLECT_2000_OIL);
 			}
 		} 
-		else if (GameManager.instance.OilCollected >= this.getAchievementByID (17).amount)
+		else if (GameManager.instance.OilCollected >= this.getAchievementByID (AchievementsIDs.COLLECT_150_OIL).amount)
 		{
 			if (GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.COLLECT_150_OIL) == 0) {
 				GameManager.instance.db.updateAchievements (AchievementsIDs.COLLECT_150_OIL);
 			}
 		
 		} 
-		else if (GameManager.instance.OilCollected >= this.getAchievementByID (16).amount) {
+		else if (GameManager.instance.OilCollected >= this.getAchievementByID (AchievementsIDs.COLLECT_90_OIL).amount) {
 			if (GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.COLLECT_90_OIL) == 0) {
 				GameManager.instance.db.updateAchievements (AchievementsIDs.COLLECT_90_OIL);
 			}
@@ -172,14 +172,14 @@ public class AchievementsManager
 			return;		
 		}
 		// Send the most difficult achievement to the database
-		if (GameManager.instance.BallsShot >= this.getAchievementByID (8).amount) 
+		if (GameManager.instance.BallsShot >= this.getAchievementByID (AchievementsIDs.SHOOT_500_BALLS).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.SHOOT_500_BALLS) == 0 )
 			{
 				GameManager.instance.db.updateAchievements(AchievementsIDs.SHOOT_500_BALLS); 
 			}	
 		}
-		else if(GameManager.instance.BallsShot >= this.getAchievementByID (7).amount)
+		else if(GameManager.instance.BallsShot >= this.getAchievementByID (AchievementsIDs.SHOOT_300_BALLS).amount)
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.SHOOT_300_BALLS) == 0 )
 			{
@@ -197,7 +197,7 @@ public class AchievementsManager
 			return;		
 		}
 		// Send the lower achievement to the database
-		if (GameManager.instance.WoodBlocks >= this.getAchievementByID (9).amount) 
+		if (GameManager.instance.WoodBlocks >= this.getAchievementByID (AchievementsIDs.DESTROY_50_WOOD_BLOCKS).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_50_WOOD_BLOCKS) == 0 )
 			{
@@ -206,7 +206,7 @@ public class AchievementsManager
 		}
 		
 		// Not an else branch: both checks run, so a count past both amounts unlocks both tiers.
-		if(GameManager.instance.WoodBlocks >= this.getAchievementByID (10).amount)
+		if(GameManager.instance.WoodBlocks >= this.getAchievementByID (AchievementsIDs.DESTROY_100_WOOD_BLOCKS).amount)
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_100_WOOD_BLOCKS) == 0 )
 			{
@@ -223,7 +223,7 @@ public class AchievementsManager
 			return;		
 		}
 		// Send the most difficult achievement to the database
-		if (GameManager.instance.BombsDestroyed >= this.getAchievementByID (11).amount) 
+		if (GameManager.instance.BombsDestroyed >= this.getAchievementByID (AchievementsIDs.DESTROY_50_BOMBS).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_50_BOMBS) == 0 )
 			{
@@ -240,7 +240,7 @@ public class AchievementsManager
 			return;		
 		}
 		// Send the most difficult achievement to the database
-		if (GameManager.instance.SpikesPopped >= this.getAchievementByID (12).amount) 
+		if (GameManager.instance.SpikesPopped >= this.getAchievementByID (AchievementsIDs.DESTROY_50_BALLS_WITH_SPIKES).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_50_BALLS_WITH_SPIKES) == 0 )
 			{
@@ -257,14 +257,14 @@ public class AchievementsManager
 			return;		
 		}
 		// Send the most difficult achievement to the database
-		if (GameManager.instance.LaserPopped >= this.getAchievementByID (14).amount) 
+		if (GameManager.instance.LaserPopped >= this.getAchievementByID (AchievementsIDs.DESTROY_50_BALLS_WITH_LASERS).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_50_BALLS_WITH_LASERS) == 0 )
 			{
 				GameManager.instance.db.updateAchievements(AchievementsIDs.DESTROY_50_BALLS_WITH_LASERS); 
 			}
 		}
-		else if(GameManager.instance.LaserPopped >= this.getAchievementByID (13).amount)
+		else if(GameManager.instance.LaserPopped >= this.getAchievementByID (AchievementsIDs.DESTROY_20_BALLS_WITH_LASERS).amount)
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.DESTROY_20_BALLS_WITH_LASERS) == 0 )
 			{
@@ -281,7 +281,7 @@ public class AchievementsManager
 			return;		
 		}
 		// Send the most difficult achievement to the database
-		if (GameManager.instance.PortalsUsed >= this.getAchievementByID (15).amount) 
+		if (GameManager.instance.PortalsUsed >= this.getAchievementByID (AchievementsIDs.USE_50_PORTALS).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.USE_50_PORTALS) == 0 )
 			{
@@ -301,14 +301,14 @@ public class AchievementsManager
 		int playedTimes = PlayerPrefs.GetInt("Played_Game");
 		
 		// Send the most difficult achievement to the database
-		if (playedTimes >= this.getAchievementByID (20).amount) 
+		if (playedTimes >= this.getAchievementByID (AchievementsIDs.PLAY_THE_GAME_99_Times).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.PLAY_THE_GAME_99_Times) == 0)
 			{
 				GameManager.instance.db.updateAchievements(AchievementsIDs.PLAY_THE_GAME_99_Times); 
 			}
 		}
-		else if(playedTimes >= this.getAchievementByID (19).amount)
+		else if(playedTimes >= this.getAchievementByID (AchievementsIDs.PLAY_THE_GAME_25_Times).amount)
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.PLAY_THE_GAME_25_Times) == 0)
 			{
@@ -326,14 +326,14 @@ public class AchievementsManager
 		
 		int restartsValue = GameManager.instance.Restarts;
 		// Send the most difficult achievement to the database
-		if (restartsValue >= this.getAchievementByID (22).amount) 
+		if (restartsValue >= this.getAchievementByID (AchievementsIDs.RESTART_300_TIMES).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.RESTART_300_TIMES) == 0 )
 			{
 				GameManager.instance.db.updateAchievements(AchievementsIDs.RESTART_300_TIMES); 
 			}
 		}
-		else if(restartsValue >= this.getAchievementByID (21).amount)
+		else if(restartsValue >= this.getAchievementByID (AchievementsIDs.RESTART_100_TIMES).amount)
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.RESTART_100_TIMES) == 0)
 			{
@@ -350,7 +350,7 @@ public class AchievementsManager
 		}
 		int NinjaValue = GameManager.instance.NinjasUsed;
 		// Send the most difficult achievement to the database
-		if (NinjaValue >= this.getAchievementByID (23).amount) 
+		if (NinjaValue >= this.getAchievementByID (AchievementsIDs.SUPERNINJA_3_TIMES).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.SUPERNINJA_3_TIMES) == 0 )
 			{
@@ -369,7 +369,7 @@ public class AchievementsManager
 		}
 		int multiballValue = GameManager.instance.Multiball;
 		// Send the most difficult achievement to the database
-		if (multiballValue >= this.getAchievementByID (25).amount) 
+		if (multiballValue >= this.getAchievementByID (AchievementsIDs.USE_200_MULTIBALL).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.USE_200_MULTIBALL) == 0 )
 			{
@@ -387,7 +387,7 @@ public class AchievementsManager
 		}
 		int LostGames = GameManager.instance.LoseGames;
 		// Send the most difficult achievement to the database
-		if (LostGames >= this.getAchievementByID (26).amount) 
+		if (LostGames >= this.getAchievementByID (AchievementsIDs.LOSE_200_TIMES).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.LOSE_200_TIMES) == 0 )
 			{
@@ -405,7 +405,7 @@ public class AchievementsManager
 		}
 		int PlantsValue = GameManager.instance.PlantsHit;
 		// Send the most difficult achievement to the database
-		if (PlantsValue >= this.getAchievementByID (24).amount) 
+		if (PlantsValue >= this.getAchievementByID (AchievementsIDs.HIT_200_PLANTS).amount) 
 		{
 			if(GameManager.instance.db.isAchievementUnlocked (AchievementsIDs.HIT_200_PLANTS) == 0 )
 			{

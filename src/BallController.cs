@@ -832,14 +832,14 @@ public class BallController : MonoBehaviour
 							
 							// Achievement banners fire only when the lifetime shot count is
 							// exactly equal to the target, so each one shows once.
-							if(GameManager.instance.BallsShot == GameManager.instance.achievementsManager.getAchievementByID(7).amount)
+							if(GameManager.instance.BallsShot == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.SHOOT_300_BALLS).amount)
 							{
-								GameManager.instance.PresentAchievementBanner(7);
+								GameManager.instance.PresentAchievementBanner(AchievementsIDs.SHOOT_300_BALLS);
 							}
 							
-							if(GameManager.instance.BallsShot == GameManager.instance.achievementsManager.getAchievementByID(8).amount)
+							if(GameManager.instance.BallsShot == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.SHOOT_500_BALLS).amount)
 							{
-								GameManager.instance.PresentAchievementBanner(8);
+								GameManager.instance.PresentAchievementBanner(AchievementsIDs.SHOOT_500_BALLS);
 							}
 							
 							if(level.type == "1")

@@ -183,9 +183,9 @@ public class CollisionDetector : MonoBehaviour
                 PlayerPrefs.Save();
                 // The banner fires only when the count equals the target exactly, so it shows once
                 // as the counter passes it.
-                if (GameManager.instance.Multiball == GameManager.instance.achievementsManager.getAchievementByID(25).amount)
+                if (GameManager.instance.Multiball == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.USE_200_MULTIBALL).amount)
                 {
-                    GameManager.instance.PresentAchievementBanner(25);
+                    GameManager.instance.PresentAchievementBanner(AchievementsIDs.USE_200_MULTIBALL);
                 }
 
                 // The larger offset picks the direction: a ball right of the block gives Left, one
@@ -218,13 +218,13 @@ public class CollisionDetector : MonoBehaviour
             GameManager.instance.LaserPopped++;
             PlayerPrefs.SetInt("Laser_Destroyed_Ball", GameManager.instance.LaserPopped);
             PlayerPrefs.Save();
-            if (GameManager.instance.LaserPopped == GameManager.instance.achievementsManager.getAchievementByID(13).amount)
+            if (GameManager.instance.LaserPopped == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.DESTROY_20_BALLS_WITH_LASERS).amount)
             {
-                GameManager.instance.PresentAchievementBanner(13);
+                GameManager.instance.PresentAchievementBanner(AchievementsIDs.DESTROY_20_BALLS_WITH_LASERS);
             }
-            if (GameManager.instance.LaserPopped == GameManager.instance.achievementsManager.getAchievementByID(14).amount)
+            if (GameManager.instance.LaserPopped == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.DESTROY_50_BALLS_WITH_LASERS).amount)
             {
-                GameManager.instance.PresentAchievementBanner(14);
+                GameManager.instance.PresentAchievementBanner(AchievementsIDs.DESTROY_50_BALLS_WITH_LASERS);
             }
 
             StartCoroutine(characterPanel.GetComponent<BallController>().destroyBall(this.gameObject));
@@ -234,9 +234,9 @@ public class CollisionDetector : MonoBehaviour
             GameManager.instance.SpikesPopped++;
             PlayerPrefs.SetInt("Spikes_Destroyed_Ball", GameManager.instance.SpikesPopped);
             PlayerPrefs.Save();
-            if (GameManager.instance.SpikesPopped == GameManager.instance.achievementsManager.getAchievementByID(12).amount)
+            if (GameManager.instance.SpikesPopped == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.DESTROY_50_BALLS_WITH_SPIKES).amount)
             {
-                GameManager.instance.PresentAchievementBanner(12);
+                GameManager.instance.PresentAchievementBanner(AchievementsIDs.DESTROY_50_BALLS_WITH_SPIKES);
             }
 
             StartCoroutine(characterPanel.GetComponent<BallController>().destroyBall(this.gameObject));
@@ -262,9 +262,9 @@ public class CollisionDetector : MonoBehaviour
             GameManager.instance.PortalsUsed++;
             PlayerPrefs.SetInt("Portals_Used", GameManager.instance.PortalsUsed);
             PlayerPrefs.Save();
-            if (GameManager.instance.PortalsUsed == GameManager.instance.achievementsManager.getAchievementByID(15).amount)
+            if (GameManager.instance.PortalsUsed == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.USE_50_PORTALS).amount)
             {
-                GameManager.instance.PresentAchievementBanner(15);
+                GameManager.instance.PresentAchievementBanner(AchievementsIDs.USE_50_PORTALS);
             }
 
 

@@ -198,10 +198,10 @@ public class ExplosionBlock : BlockInfo {
         PlayerPrefs.Save();
         // The test is equality, so the banner shows only when the count first reaches the amount.
         // The count is saved on every hit.
-        if (GameManager.instance.BombsDestroyed == GameManager.instance.achievementsManager.getAchievementByID(11).amount)
+        if (GameManager.instance.BombsDestroyed == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.DESTROY_50_BOMBS).amount)
         {
 
-            GameManager.instance.PresentAchievementBanner(11);
+            GameManager.instance.PresentAchievementBanner(AchievementsIDs.DESTROY_50_BOMBS);
         }
 
         if (child.transform.childCount > 0)

@@ -171,13 +171,13 @@ public class GameManager : MonoBehaviour
         i++;
         PlayerPrefs.SetInt("Played_Game", i);
 
-        if (i == achievementsManager.getAchievementByID(19).amount)
+        if (i == achievementsManager.getAchievementByID(AchievementsIDs.PLAY_THE_GAME_25_Times).amount)
         {
-            PresentAchievementBanner(19);
+            PresentAchievementBanner(AchievementsIDs.PLAY_THE_GAME_25_Times);
         }
-        if (i == achievementsManager.getAchievementByID(20).amount)
+        if (i == achievementsManager.getAchievementByID(AchievementsIDs.PLAY_THE_GAME_99_Times).amount)
         {
-            PresentAchievementBanner(20);
+            PresentAchievementBanner(AchievementsIDs.PLAY_THE_GAME_99_Times);
         }
 
         // Counters
@@ -318,20 +318,20 @@ public class GameManager : MonoBehaviour
 
                     // Tiers are tested from highest to lowest, so at most one banner is queued per
                     // call. A total past the top tier never re-queues the lower tiers.
-                    if ((starsOnWorld - tokens1) >= achievementsManager.getAchievementByID(5).amount)
+                    if ((starsOnWorld - tokens1) >= achievementsManager.getAchievementByID(AchievementsIDs.GET_ALL_STARS_IN_WORLD_1).amount)
                     {
                         if (db.isAchievementUnlocked(AchievementsIDs.GET_ALL_STARS_IN_WORLD_1) == 0)
-                            instance.PresentAchievementBanner(5);
+                            instance.PresentAchievementBanner(AchievementsIDs.GET_ALL_STARS_IN_WORLD_1);
                     }
-                    else if ((starsOnWorld - tokens1) >= achievementsManager.getAchievementByID(2).amount)
+                    else if ((starsOnWorld - tokens1) >= achievementsManager.getAchievementByID(AchievementsIDs.GET_60_STARS_IN_WORLD_1).amount)
                     {
                         if (db.isAchievementUnlocked(AchievementsIDs.GET_60_STARS_IN_WORLD_1) == 0)
-                            instance.PresentAchievementBanner(2);
+                            instance.PresentAchievementBanner(AchievementsIDs.GET_60_STARS_IN_WORLD_1);
                     }
-                    else if ((starsOnWorld - tokens1) >= achievementsManager.getAchievementByID(1).amount)
+                    else if ((starsOnWorld - tokens1) >= achievementsManager.getAchievementByID(AchievementsIDs.GET_30_STARS_IN_WORLD_1).amount)
                     {
                         if (db.isAchievementUnlocked(AchievementsIDs.GET_30_STARS_IN_WORLD_1) == 0)
-                            instance.PresentAchievementBanner(1);
+                            instance.PresentAchievementBanner(AchievementsIDs.GET_30_STARS_IN_WORLD_1);
                     }
 
                     break;
@@ -341,20 +341,20 @@ public class GameManager : MonoBehaviour
                     int tokens2 = GetTokensByWorldId(wID);
                     tokens2 *= 3;
 
-                    if ((starsOnWorld - tokens2) >= achievementsManager.getAchievementByID(6).amount)
+                    if ((starsOnWorld - tokens2) >= achievementsManager.getAchievementByID(AchievementsIDs.GET_ALL_STARS_IN_WORLD_2).amount)
                     {
                         if (db.isAchievementUnlocked(AchievementsIDs.GET_ALL_STARS_IN_WORLD_2) == 0)
-                            instance.PresentAchievementBanner(6);
+                            instance.PresentAchievementBanner(AchievementsIDs.GET_ALL_STARS_IN_WORLD_2);
                     }
-                    else if ((starsOnWorld - tokens2) >= achievementsManager.getAchievementByID(4).amount)
+                    else if ((starsOnWorld - tokens2) >= achievementsManager.getAchievementByID(AchievementsIDs.GET_60_STARS_IN_WORLD_2).amount)
                     {
                         if (db.isAchievementUnlocked(AchievementsIDs.GET_60_STARS_IN_WORLD_2) == 0)
-                            instance.PresentAchievementBanner(4);
+                            instance.PresentAchievementBanner(AchievementsIDs.GET_60_STARS_IN_WORLD_2);
                     }
-                    else if ((starsOnWorld - tokens2) >= achievementsManager.getAchievementByID(3).amount)
+                    else if ((starsOnWorld - tokens2) >= achievementsManager.getAchievementByID(AchievementsIDs.GET_30_STARS_IN_WORLD_2).amount)
                     {
                         if (db.isAchievementUnlocked(AchievementsIDs.GET_30_STARS_IN_WORLD_2) == 0)
-                            instance.PresentAchievementBanner(3);
+                            instance.PresentAchievementBanner(AchievementsIDs.GET_30_STARS_IN_WORLD_2);
                     }
                     break;
 

@@ -77,9 +77,9 @@ public class GroundBlock : BlockInfo {
 
                     // Equality means the banner shows once, on the hit that reaches the
                     // achievement's amount. Later hits go past it.
-                    if (GameManager.instance.PlantsHit == GameManager.instance.achievementsManager.getAchievementByID(24).amount)
+                    if (GameManager.instance.PlantsHit == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.HIT_200_PLANTS).amount)
                     {
-                        GameManager.instance.PresentAchievementBanner(24);
+                        GameManager.instance.PresentAchievementBanner(AchievementsIDs.HIT_200_PLANTS);
                     }
 
                     b2.transform.GetChild(0).gameObject.animation.Play();

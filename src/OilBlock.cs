@@ -134,19 +134,19 @@ public class OilBlock : BlockInfo
         	PlayerPrefs.Save();
         	// Equality check: a banner is shown only when the total lands exactly on the
         	// achievement amount.
-        	if(GameManager.instance.OilCollected == GameManager.instance.achievementsManager.getAchievementByID(16).amount)
+        	if(GameManager.instance.OilCollected == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.COLLECT_90_OIL).amount)
         	{
-        		GameManager.instance.PresentAchievementBanner(16);
+        		GameManager.instance.PresentAchievementBanner(AchievementsIDs.COLLECT_90_OIL);
         	}		
         	
-        	if(GameManager.instance.OilCollected == GameManager.instance.achievementsManager.getAchievementByID(17).amount)
+        	if(GameManager.instance.OilCollected == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.COLLECT_150_OIL).amount)
         	{
-        		GameManager.instance.PresentAchievementBanner(17);
+        		GameManager.instance.PresentAchievementBanner(AchievementsIDs.COLLECT_150_OIL);
         	}			
         	
-        	if(GameManager.instance.OilCollected == GameManager.instance.achievementsManager.getAchievementByID(18).amount)
+        	if(GameManager.instance.OilCollected == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.COLLECT_2000_OIL).amount)
         	{
-        		GameManager.instance.PresentAchievementBanner(18);
+        		GameManager.instance.PresentAchievementBanner(AchievementsIDs.COLLECT_2000_OIL);
         	}
 
             Transform child = blockChild.transform;

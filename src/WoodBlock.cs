@@ -61,14 +61,14 @@ public class WoodBlock : BlockInfo {
 		//acheivement
 		GameManager.instance.WoodBlocks++;
    		PlayerPrefs.SetInt("Wood_Destroyed",GameManager.instance.WoodBlocks);
-   		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(9).amount)
+   		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.DESTROY_50_WOOD_BLOCKS).amount)
         {
-         GameManager.instance.PresentAchievementBanner(9);
+         GameManager.instance.PresentAchievementBanner(AchievementsIDs.DESTROY_50_WOOD_BLOCKS);
         }
         
-		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(10).amount)
+		if(GameManager.instance.WoodBlocks == GameManager.instance.achievementsManager.getAchievementByID(AchievementsIDs.DESTROY_100_WOOD_BLOCKS).amount)
         {
-         GameManager.instance.PresentAchievementBanner(10);
+         GameManager.instance.PresentAchievementBanner(AchievementsIDs.DESTROY_100_WOOD_BLOCKS);
         }        
         ////////////////////////////////
 		
