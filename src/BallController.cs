@@ -94,11 +94,11 @@ public class BallController : MonoBehaviour
 
 	public GameObject BallCounter;
 
-	bool SW;
+	bool touchMoved;
 
 	int decreaseOilNinjaV = 0;
 
-	bool fgame;
+	bool oilFinished;
 
 	public bool BallShot;
 
@@ -288,14 +288,14 @@ public class BallController : MonoBehaviour
 				{
 					if (Input.GetTouch(0).phase == TouchPhase.Began)
 					{
-						SW = false;
+						touchMoved = false;
 					}
 				}
 				if (Input.touchCount > 0)
 				{
 					if (Input.GetTouch(0).phase == TouchPhase.Moved)
 					{
-						SW = true;
+						touchMoved = true;
 					}
 				}
 				
@@ -303,7 +303,7 @@ public class BallController : MonoBehaviour
 				{
 					if (Input.GetTouch(0).phase == TouchPhase.Canceled)
 					{
-						SW = false;
+						touchMoved = false;
 					}
 				}
 
@@ -311,7 +311,7 @@ public class BallController : MonoBehaviour
 				{
 					if (Input.GetTouch(0).phase == TouchPhase.Ended)
 					{
-						if(SW)
+						if(touchMoved)
 						{
 
 						}
@@ -422,14 +422,14 @@ public class BallController : MonoBehaviour
 
 	/// <summary>
 	/// Called once per oil block cleared; when left minus destroyed reaches zero the level ends
-	/// once, guarded by fgame, and in ninja mode the finish is left to other code.
+	/// once, guarded by oilFinished, and in ninja mode the finish is left to other code.
 	/// </summary>
 	public void decreaseOil()
 	{
 		leftOil -= 1;
-		if(((leftOil) - (destroyedOil)) <= 0 && !fgame)
+		if(((leftOil) - (destroyedOil)) <= 0 && !oilFinished)
 		{ 
-			fgame = true;
+			oilFinished = true;
 			leftOil = 0;
 			DestroyAllBalls();
 

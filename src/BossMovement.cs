@@ -7,7 +7,7 @@ public class BossMovement : MonoBehaviour
 {
     public GameObject waypointsObject;
     private float speed = 3f;
-    private int i = 1;
+    private int waypointIndex = 1;
     List<Transform> vectorWaypoints;
     private int lives = 3;
     private bool goingBackwards = false;
@@ -25,8 +25,8 @@ public class BossMovement : MonoBehaviour
             waypointsObject = GameObject.Find("Boss2Waypoints");
         }
         vectorWaypoints = waypointsObject.GetComponent<Waypoints>().waypoints;
-        // The boss starts on waypoint 0 while i starts at 1, so the list needs at least two
-        // waypoints.
+        // The boss starts on waypoint 0 while waypointIndex starts at 1, so the list needs at least
+        // two waypoints.
         transform.position = vectorWaypoints[0].position;
     }
     public void Hit(GameObject go)
@@ -52,26 +52,26 @@ public class BossMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float dist = Vector3.Distance(transform.position, vectorWaypoints[i].position);
+        float dist = Vector3.Distance(transform.position, vectorWaypoints[waypointIndex].position);
         if (dist > 0.0001)
         {
             // Dividing by dist makes each frame move about speed * deltaTime units. At speed 3 and
             // a 0.02 s frame that is 0.06 units, so the pace stays steady.
-            transform.position = Vector3.Lerp(transform.position, vectorWaypoints[i].position, Time.deltaTime * speed / dist);
+            transform.position = Vector3.Lerp(transform.position, vectorWaypoints[waypointIndex].position, Time.deltaTime * speed / dist);
         }
         else
         {
             // Walks forward to the last waypoint, back down to index 0, then forward again.
-            if ((vectorWaypoints.Count - 1 > i) && goingBackwards == false)
+            if ((vectorWaypoints.Count - 1 > waypointIndex) && goingBackwards == false)
             {
-                i++;
+                waypointIndex++;
             }
             else
             {
                 goingBackwards = true;
-                if (i > 0)
+                if (waypointIndex > 0)
                 {
-                    i--;
+                    waypointIndex--;
 
                 }
                 else

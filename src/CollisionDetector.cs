@@ -123,14 +123,14 @@ public class CollisionDetector : MonoBehaviour
         }
         return true;
     }
-	void OnTriggerStay(Collider col2)
+	void OnTriggerStay(Collider other)
 		{
 
-		if(col2.gameObject.tag == "FanObstacle")
+		if(other.gameObject.tag == "FanObstacle")
 		{
 
 			soundManager.GetComponent<SoundManager>().PlayFanSound();
-			GameObject go = col2.gameObject;
+			GameObject go = other.gameObject;
 			if (isMoving(go))
 			{
 				go = go.GetComponent<OCDPatrollingEntity>().parentBlock.gameObject;
@@ -139,7 +139,7 @@ public class CollisionDetector : MonoBehaviour
 
 			// The push is 200/dist, so 100 at 2 units and 400 at 0.5 units. It grows sharply near
 			// the fan's centre.
-			float dist = Vector3.Distance(transform.position, col2.transform.position);
+			float dist = Vector3.Distance(transform.position, other.transform.position);
 			switch(fan.fanRotation)
 			{
 				case FanBlock.FanRotaion.Right:
@@ -161,9 +161,9 @@ public class CollisionDetector : MonoBehaviour
 
 	}
 
-     void OnTriggerEnter(Collider col2)
+     void OnTriggerEnter(Collider other)
 	{
-		GameObject go = col2.gameObject;
+		GameObject go = other.gameObject;
 		if (isMoving(go))
 		{
 			go = go.GetComponent<OCDPatrollingEntity>().parentBlock.gameObject;
@@ -176,8 +176,8 @@ public class CollisionDetector : MonoBehaviour
                 go.GetComponent<MultiBallBlock>().wasHit = true;
                 go.GetComponent<MultiBallBlock>().Hit();
                 // Offsets from block to ball, taken before the ball is moved onto the block.
-                float dist_x = transform.position.x - col2.transform.position.x;
-                float dist_y = transform.position.y - col2.transform.position.y;
+                float dist_x = transform.position.x - other.transform.position.x;
+                float dist_y = transform.position.y - other.transform.position.y;
                 GameManager.instance.Multiball++;
                 PlayerPrefs.SetInt("Multiball", GameManager.instance.Multiball);
                 PlayerPrefs.Save();
@@ -207,7 +207,7 @@ public class CollisionDetector : MonoBehaviour
                     multiBallDirection = MultiBallDirection.Bottom;
                 }
                 // The ball is centred on the block before the two extra balls spawn from it.
-                transform.position = col2.transform.position;
+                transform.position = other.transform.position;
                 characterPanel.GetComponent<BallController>().ShootMultipleBalls(2, gameObject, multiBallDirection);
             }
         }
@@ -278,16 +278,16 @@ public class CollisionDetector : MonoBehaviour
             for (int i = 0; i < blockMapCount;
                  i++)
             {
-                var block1 = map.transform.GetChild(i);
-                for (int j = 0; j < block1.transform.GetChildCount(); j++)
+                var mapChunk = map.transform.GetChild(i);
+                for (int j = 0; j < mapChunk.transform.GetChildCount(); j++)
                 {
-                    var block2 = block1.transform.GetChild(j);
-                    if (block2.tag == "PortalBlock")
+                    var blockT = mapChunk.transform.GetChild(j);
+                    if (blockT.tag == "PortalBlock")
                     {
-                        if (block2 != go.transform)
+                        if (blockT != go.transform)
                         {
                             PortalBlock portalBlock1 = go.GetComponent<PortalBlock>();
-                            PortalBlock portalBlock2 = block2.gameObject.GetComponent<PortalBlock>();
+                            PortalBlock portalBlock2 = blockT.gameObject.GetComponent<PortalBlock>();
                             if (portalBlock1 && portalBlock2)
                             {
                                 if (portalBlock2.portalColor == portalBlock1.portalColor)
@@ -316,10 +316,10 @@ public class CollisionDetector : MonoBehaviour
             Invoke("FalseOnFire", 5);
         }
     }
-    void OnCollisionEnter(Collision col2)
+    void OnCollisionEnter(Collision other)
 	{
 
-		GameObject go = col2.gameObject;
+		GameObject go = other.gameObject;
 		if (isMoving(go))
 		{
 			go = go.GetComponent<OCDPatrollingEntity>().parentBlock.gameObject;

@@ -579,12 +579,12 @@ public class DatabaseGetter
             BlockLibrary lib = GameObject.Find("BlockLibrary").GetComponent<BlockLibrary>();
             Block b = lib.GetBlockByName(qr.GetString("BlockName"));
             //** Instantiate is neccesary 
-            Block bloc = UnityEngine.Object.Instantiate(b) as Block;
-            bloc.name = b.name;
+            Block clone = UnityEngine.Object.Instantiate(b) as Block;
+            clone.name = b.name;
             // The map is then read back at the same cell on layer 0, because the block stored
             // there is the one whose components get configured.
-            map.SetBlockAt(System.Convert.ToInt16(rc[0]), System.Convert.ToInt16(rc[1]), 0, bloc, true);
-            bloc.SetVariant(qr.GetInteger("BlockVariant"));
+            map.SetBlockAt(System.Convert.ToInt16(rc[0]), System.Convert.ToInt16(rc[1]), 0, clone, true);
+            clone.SetVariant(qr.GetInteger("BlockVariant"));
 
             Block block = map.GetBlockAt(System.Convert.ToInt16(rc[0]), System.Convert.ToInt16(rc[1]), 0);
             block.gameObject.GetComponent<BlockInfo>().MovingLeft = qr.GetInteger("MoveLeft");

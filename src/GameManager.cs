@@ -383,12 +383,12 @@ public class GameManager : MonoBehaviour
 		    // Blocks further ninja use and hides pause once the result is decided. This needs a
 		    // "LevelLoader" object in the scene.
 		    CanUseNinja = false;		
-        	GameObject lL = GameObject.Find("LevelLoader");
-        	LevelLoader l = lL.GetComponent<LevelLoader>();			
-        	l.pauseButton.SetActive(false);
+        	GameObject levelLoaderObject = GameObject.Find("LevelLoader");
+        	LevelLoader levelLoader = levelLoaderObject.GetComponent<LevelLoader>();			
+        	levelLoader.pauseButton.SetActive(false);
 
         	bool win = true;
-        	int oValue = 0;		
+        	int oilValue = 0;		
         	
         	// For example, 0.153 becomes 15, which gives 2 stars for type "1".
         	oilPercentage = Mathf.Round(oilPercentage * 100);
@@ -422,20 +422,20 @@ public class GameManager : MonoBehaviour
     		System.Collections.Generic.List<LevelInfo> lvls = lvlManager.getLevelsByWorldID(wID);
 			}
 
-			oValue = (int)(100f - oilPercentage);
+			oilValue = (int)(100f - oilPercentage);
 						
-			StartCoroutine(ShowWin(l, win, oValue, numberOfStars));
+			StartCoroutine(ShowWin(levelLoader, win, oilValue, numberOfStars));
 		}
 	}
 	
-	IEnumerator ShowWin(LevelLoader l, bool win, int oValue, int n)
+	IEnumerator ShowWin(LevelLoader levelLoader, bool win, int oilValue, int n)
 	{
 		// The one-second pause lets the end of the level play out before the menu. The loader may
 		// be destroyed by then, hence the null check.
 		yield return new WaitForSeconds(1.0f);
 		
-		if(l != null)
-		l.ShowWinMenu(win, oValue, n);
+		if(levelLoader != null)
+		levelLoader.ShowWinMenu(win, oilValue, n);
 	}
 
     /// <summary>

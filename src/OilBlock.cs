@@ -70,11 +70,11 @@ public class OilBlock : BlockInfo
         while(tempBlock.gameObject.tag == "Fire")
         {
             xCoord += 1;
-            Block fireboi = BlockUtilities.GetBlockAt(map, xCoord, yCoord);
+            Block nextBlock = BlockUtilities.GetBlockAt(map, xCoord, yCoord);
         
-            if(fireboi && fireboi.gameObject.tag == "Oil")
+            if(nextBlock && nextBlock.gameObject.tag == "Oil")
             {
-                ConvertOilToFire(fireboi.transform.GetComponent<OilBlock>().blockChild.transform.collider);
+                ConvertOilToFire(nextBlock.transform.GetComponent<OilBlock>().blockChild.transform.collider);
             }
             else
                 break;
@@ -86,11 +86,11 @@ public class OilBlock : BlockInfo
         while(tempBlock.gameObject.tag == "Fire")
         {
             xCoord -= 1;
-            Block fireboi = BlockUtilities.GetBlockAt(map, xCoord, yCoord);
+            Block nextBlock = BlockUtilities.GetBlockAt(map, xCoord, yCoord);
         
-            if(fireboi && fireboi.gameObject.tag == "Oil")
+            if(nextBlock && nextBlock.gameObject.tag == "Oil")
             {
-                ConvertOilToFire(fireboi.transform.GetComponent<OilBlock>().blockChild.transform.collider);
+                ConvertOilToFire(nextBlock.transform.GetComponent<OilBlock>().blockChild.transform.collider);
             }    
             else
                 break;

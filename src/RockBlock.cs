@@ -20,7 +20,7 @@ public class RockBlock : BlockInfo
         if (destroyObject)
         {
             // Name of the block that replaces this one when the rock survives the hit.
-            string oldName = BlocksManager.ChangeName(this.name);
+            string nextName = BlocksManager.ChangeName(this.name);
 
             int xCoord = gameObject.GetComponent<OrientedBlock>().x;
             int yCoord = gameObject.GetComponent<OrientedBlock>().y;
@@ -48,7 +48,7 @@ public class RockBlock : BlockInfo
             {
                 // Otherwise the cell gets the block looked up by the changed name. RockBlock is
                 // added to it so later hits are handled the same way.
-                Block hurtBlock = blockLibrary.GetBlockByName(oldName);
+                Block hurtBlock = blockLibrary.GetBlockByName(nextName);
                 Block blockObj = Instantiate(hurtBlock) as Block;
                 blockObj.name = hurtBlock.name;
                 blockObj.gameObject.AddComponent("RockBlock");

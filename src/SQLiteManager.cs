@@ -36,8 +36,8 @@ public class SQLiteManager : MonoBehaviour {
 			// reset only on the first launch and a database already on the device is never
 			// overwritten by the bundled one.
 			if (!System.IO.File.Exists (stream2)) {
-				using (var sourceStream = new FileStream (stream2, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite)) {
-					sourceStream.Write(bytes, 0, bytes.Length);
+				using (var fileStream = new FileStream (stream2, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite)) {
+					fileStream.Write(bytes, 0, bytes.Length);
 					log += "\nCopy database from streaminAssets to persistentDataPath: " + stream2;
 				}
 
@@ -61,8 +61,8 @@ public class SQLiteManager : MonoBehaviour {
 			SQLiteQuery sqlQuery = new SQLiteQuery (db, "SELECT * FROM Block;");
 
 			while (sqlQuery.Step ()) {
-				string temp = sqlQuery.GetString ("BlockNumber");
-				Block block = blockLibrary.GetBlockByName (temp);
+				string blockNumber = sqlQuery.GetString ("BlockNumber");
+				Block block = blockLibrary.GetBlockByName (blockNumber);
 				// Database rows with no matching block in the library are skipped.
 				if (!block) {
 					continue;

@@ -22,7 +22,7 @@ public class WoodBlock : BlockInfo {
         // Replacement runs here, swapping a new block into this block's map cell.
         if (destroyObject)
         {
-            string oldName = BlocksManager.ChangeName(this.name);
+            string nextName = BlocksManager.ChangeName(this.name);
 
             int xCoord = gameObject.GetComponent<OrientedBlock>().x;
             int yCoord = gameObject.GetComponent<OrientedBlock>().y;
@@ -44,7 +44,7 @@ public class WoodBlock : BlockInfo {
             }
             else
             {
-                Block hurtBlock = blockLibrary.GetBlockByName(oldName);
+                Block hurtBlock = blockLibrary.GetBlockByName(nextName);
                 Block blockObj = Instantiate(hurtBlock) as Block;
                 blockObj.name = hurtBlock.name;
                 blockObj.gameObject.AddComponent("RockBlock");
