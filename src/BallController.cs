@@ -745,7 +745,7 @@ public class BallController : MonoBehaviour
 			gameFinished = true;
 			// Here the fraction counts only oil left, not destroyed oil, unlike finishGame and
 			// OilPercentage.
-			var val = (float)leftOil/(float)oilBlocks;
+			var val = (float)leftOil/oilBlocks;
 
 			GameManager.instance.LevelFinished(val, level.type);
 

@@ -29,7 +29,7 @@ public class BallsCounter : MonoBehaviour {
 			// apart; copies after the sixth start hidden.
 			for(int i = 0; i < ballsint; i++)
 			{
-				GameObject g = ((GameObject) Instantiate(firstBall, new Vector3(firstBall.transform.position.x+(0.07f * (i+1)),firstBall.transform.position.y,firstBall.transform.position.z), firstBall.transform.rotation));
+				GameObject g = (GameObject) Instantiate(firstBall, new Vector3(firstBall.transform.position.x+(0.07f * (i+1)),firstBall.transform.position.y,firstBall.transform.position.z), firstBall.transform.rotation);
 
 				g.transform.parent = balls;
 				g.transform.localScale = new Vector3(firstBall.transform.localScale.x, firstBall.transform.localScale.y, firstBall.transform.localScale.z);

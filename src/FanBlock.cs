@@ -44,7 +44,7 @@ public class FanBlock : BlockInfo
         transform.FindChild("FanBlock").FindChild("FanHead").animation.AddClip(clip, "FanAnimation");
         transform.FindChild("FanBlock").FindChild("FanHead").animation.Play();
 
-        BoxCollider col = (BoxCollider)gameObject.GetComponent(typeof(BoxCollider));
+        BoxCollider col = gameObject.GetComponent<BoxCollider>();
        // The collider spans local x from -3.0 to 0.5 (centre -1.25, half size 1.75). The rotation
        // set below points this reach in the fan's direction.
        col.size = new Vector3(3.5f, 1f, 1f);

@@ -27,7 +27,7 @@ public class FanRotator : MonoBehaviour {
         while(true)
         {
             y += 10;
-            transform.rotation = Quaternion.Euler(0F, (float)y, 0F);
+            transform.rotation = Quaternion.Euler(0F, y, 0F);
 
             yield return null;
         }

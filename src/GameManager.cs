@@ -506,7 +506,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public System.Collections.IEnumerator AddMsg(string s)
 	{
-		GameObject achievementsRoot = (GameObject) Instantiate((GameObject) Resources.Load("Prefabs/AchievementsRoot"));
+		GameObject achievementsRoot = (GameObject) Instantiate(Resources.Load("Prefabs/AchievementsRoot"));
 		achievementsRoot.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<UILabel>().text = s; 
 		if(GetAudioSettings())
 			achievementsRoot.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).transform.FindChild("SoundAchievement").gameObject.audio.enabled = true;

@@ -5,7 +5,7 @@ public class JumperBlock : BlockInfo {
 	// Use this for initialization
 	void Start () {
 
-        BoxCollider col = (BoxCollider)gameObject.GetComponent(typeof(BoxCollider));
+        BoxCollider col = gameObject.GetComponent<BoxCollider>();
         // The collider covers only the lower half of the tile, from y -0.5 to 0. The sprite child
         // is moved down 0.5 to match.
         col.size = new Vector3(1f, 0.5f, 1f);

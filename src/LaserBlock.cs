@@ -31,8 +31,8 @@ public class LaserBlock : BlockInfo {
 		child = transform.FindChild("LaserBlock1").gameObject;
 		laserCollision = transform.FindChild("LaserCollision").gameObject;
 		laserBeam = transform.FindChild("LaserBeam").gameObject;
-		lineRenderer = laserBeam.GetComponent (typeof(LineRenderer)) as LineRenderer;
-		boxCollider = laserBeam.GetComponent (typeof(BoxCollider)) as BoxCollider;
+		lineRenderer = laserBeam.GetComponent<LineRenderer> ();
+		boxCollider = laserBeam.GetComponent<BoxCollider> ();
 		// Parenting the beam and impact effect under the child makes them move and rotate with it.
 		laserBeam.transform.parent = child.transform;
 		laserCollision.transform.parent = child.transform;

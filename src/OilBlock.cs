@@ -216,7 +216,7 @@ public class OilBlock : BlockInfo
                 {
                 	if(!block.isNullBlock)
                 	{
-                		OilBlock oil  = (OilBlock)block.gameObject.GetComponent(typeof(OilBlock));
+                		OilBlock oil  = block.gameObject.GetComponent<OilBlock>();
 
                 	    if(block.gameObject.tag == "Oil" && !oil.suckedOil)
                  	    {
@@ -248,7 +248,7 @@ public class OilBlock : BlockInfo
                 { 
                		if(!block.isNullBlock)
                		{
-               			OilBlock oil  = (OilBlock)block.gameObject.GetComponent(typeof(OilBlock));
+               			OilBlock oil  = block.gameObject.GetComponent<OilBlock>();
 
                		    if(block.gameObject.tag == "Oil" && !oil.suckedOil)
                 		{

@@ -163,7 +163,7 @@ public class SQLiteManager : MonoBehaviour {
 				ball.ballID = sqlQuery.GetString ("BallID");
 
 				// Single quotes in the ID are doubled so they stay inside the SQL string literal.
-				SQLiteQuery querySelect = new SQLiteQuery (db, "SELECT * FROM BallView WHERE BallID='" + (ball.ballID == null ? null : ball.ballID.ToString ().Replace ("'", "''")) + "'");
+				SQLiteQuery querySelect = new SQLiteQuery (db, "SELECT * FROM BallView WHERE BallID='" + (ball.ballID == null ? null : ball.ballID.Replace ("'", "''")) + "'");
 
 				while (querySelect.Step()) { 
 					string name = querySelect.GetString ("Attrib");

@@ -17,7 +17,7 @@ public class SpikeBlock : BlockInfo {
     protected override void Start()
     {
         child = transform.GetChild(0).gameObject;
-        BoxCollider bColider = (BoxCollider)gameObject.GetComponent(typeof(BoxCollider));
+        BoxCollider bColider = gameObject.GetComponent<BoxCollider>();
     
         // Half-height collider moved down by 0.25, so it covers the lower half of the tile. It is
         // set before the rotation and turns with the spikes.

@@ -37,7 +37,7 @@ public class WoodBlock : BlockInfo {
                 Block blockObj = Instantiate(emptyBlock) as Block;
                 blockObj.name = emptyBlock.name;
 
-                BoxCollider box = (BoxCollider)blockObj.gameObject.GetComponent(typeof(BoxCollider));
+                BoxCollider box = blockObj.gameObject.GetComponent<BoxCollider>();
                 box.enabled = false;
 
                 BlockUtilities.AddBlockToMap(blockMap, blockObj, false, 0, false, xCoord, yCoord, 0, true, true);
