@@ -10,9 +10,6 @@ public class AchievementsManager
 	public List<AchievementsInfo> achievements;
 
 	public AchievementsManager(){
-		this.achievements = new List<AchievementsInfo> ();
-		// Replaces the empty list created just above, so the list is whatever the database call
-		// returns.
 		achievements = GameManager.instance.db.getAchievements ();
 	}
 	
@@ -63,10 +60,6 @@ public class AchievementsManager
 		{
 			totalStars += GameManager.instance.db.getNumberOfStars(tempLevels[i].levelID);
 		}
-		
-		// This second list is filled but never read; the star total above comes from tempLevels.
-		List<LevelInfo> tempLevelinfo = new List<LevelInfo>();  
-		tempLevelinfo = GameManager.instance.lvlManager.getLevelsByWorldID (worldID);
 		
 		// Only worlds 1 and 2 have star achievements; any other world id unlocks nothing.
 		switch (worldID)

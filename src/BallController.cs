@@ -526,11 +526,8 @@ public class BallController : MonoBehaviour
 			}
 			if(ballsShot == 2)
 			{
-				// The stored value is read and then overwritten, so the flag is always set to 1
-				// whenever the level finishes after exactly two counted shots.
-				int a = PlayerPrefs.GetInt("2Shots_Finish");
-				a = 1;
-				PlayerPrefs.SetInt("2Shots_Finish", a);
+				// The flag is set whenever the level finishes after exactly two counted shots.
+				PlayerPrefs.SetInt("2Shots_Finish", 1);
 			}
 
 			gameFinished = true;
@@ -785,8 +782,7 @@ public class BallController : MonoBehaviour
 		}
 
 
-		GameObject temp = b;
-		Destroy(temp);
+		Destroy(b);
 
 		// IndexOf runs after Destroy; a ball not in the list gives -1 and indexing with it throws.
 		if(balls[balls.IndexOf(b)])

@@ -9,8 +9,6 @@ public class CollectablesManager
 	public List<CollectableInfo> collectables;
 	
 	public CollectablesManager(){
-		this.collectables = new List<CollectableInfo> ();
-		// Overwrites the empty list above with the database result.
 		collectables = GameManager.instance.db.getCollectables ();
 	}
 

@@ -87,7 +87,7 @@ public class DatabaseGetter
             SQLiteQuery qr = new SQLiteQuery(db, "SELECT * FROM Settings;");
             while (qr.Step())
             {
-                bool sound = ((qr.GetInteger("Sound") == 1) ? true : false);
+                bool sound = qr.GetInteger("Sound") == 1;
                 qr.Release();
                 return sound;
             }

@@ -98,7 +98,7 @@ public class FlowerBlock : BlockInfo {
                 break;
                 case FlowerState.Heating:
                      flowerBall.gameObject.GetComponent<UISprite>().enabled = true;
-                     flowerBall.transform.FindChild("FlowerBallParticles").gameObject.SetActive(false); ;
+                     flowerBall.transform.FindChild("FlowerBallParticles").gameObject.SetActive(false);
                     flowerState = FlowerState.On;
                         yield return new WaitForSeconds(heatTime);
                 break;

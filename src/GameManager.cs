@@ -303,9 +303,6 @@ public class GameManager : MonoBehaviour
             }
             Debug.Log("LEVEL STARS : " + starsOnWorld);
 
-            System.Collections.Generic.List<LevelInfo> levels = new System.Collections.Generic.List<LevelInfo>();
-            levels = lvlManager.getLevelsByWorldID(wID);
-
             switch (wID)
             {
                 case 1:
@@ -415,13 +412,6 @@ public class GameManager : MonoBehaviour
         	}
         	
 			
-			if(win)
-			{    					
-			int wID = lvlManager.getWorldIDByID(instance.currentLevel);
-
-    		System.Collections.Generic.List<LevelInfo> lvls = lvlManager.getLevelsByWorldID(wID);
-			}
-
 			oilValue = (int)(100f - oilPercentage);
 						
 			StartCoroutine(ShowWin(levelLoader, win, oilValue, numberOfStars));

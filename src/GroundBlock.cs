@@ -56,18 +56,13 @@ public class GroundBlock : BlockInfo {
             transform.FindChild("ParticlesBlockHit").gameObject.particleSystem.Play();
 
             int x = gameObject.GetComponent<OrientedBlock>().x;
-            int y = gameObject.GetComponent<OrientedBlock>().y;
+            int y = gameObject.GetComponent<OrientedBlock>().y - 1;
             map = gameObject.GetComponent<OrientedBlock>().blockMap;
-            Block b = BlockUtilities.GetBlockAt(map, x, y, 0);
+            Block blockBelow = BlockUtilities.GetBlockAt(map, x, y, 0);
 
-            int x2 = gameObject.GetComponent<OrientedBlock>().x;
-            int y2 = gameObject.GetComponent<OrientedBlock>().y - 1;
-            map = gameObject.GetComponent<OrientedBlock>().blockMap;
-            Block b2 = BlockUtilities.GetBlockAt(map, x2, y2, 0);
-
-            if (b2)
+            if (blockBelow)
             {
-                if (b2.gameObject.tag == "DecorationBlock")
+                if (blockBelow.gameObject.tag == "DecorationBlock")
                 {
                     GameManager.instance.PlantsHit++;
                     // The count is written to PlayerPrefs on every plant hit, so it persists
@@ -82,12 +77,12 @@ public class GroundBlock : BlockInfo {
                         GameManager.instance.PresentAchievementBanner(AchievementsIDs.HIT_200_PLANTS);
                     }
 
-                    b2.transform.GetChild(0).gameObject.animation.Play();
+                    blockBelow.transform.GetChild(0).gameObject.animation.Play();
                 }
 
-                if (b2.gameObject.tag == "SpikeBlock")
+                if (blockBelow.gameObject.tag == "SpikeBlock")
                 {
-                    b2.transform.GetChild(0).gameObject.animation.Play();
+                    blockBelow.transform.GetChild(0).gameObject.animation.Play();
                 }
 
 

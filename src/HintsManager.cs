@@ -12,23 +12,14 @@ public class HintsManager : MonoBehaviour
     {
         Hints = new System.Collections.Generic.List<string>();
 
-        string one = "You can change the way you move Captain Oil from the menu";
-        string two = "Stuck on a hard level? Get some Super Ninjas to help!";
-        string three = "Super Ninjas and removing Ads can be purchased from the store";
-        string four = "You need at least one star to pass a level";
-        string five = "You need 8 stars to open each special level";
-        string six = "Levels 5, 10, 15, 20, 25 and 30 are time based! Make sure you're fast.";
-        string seven = "You need 6 tokens to unlock a new world";
-        string eight = "You collect one token each time you finish a special level";
-
-        Hints.Add(one);
-        Hints.Add(two);
-        Hints.Add(three);
-        Hints.Add(four);
-        Hints.Add(five);
-        Hints.Add(six);
-        Hints.Add(seven);
-        Hints.Add(eight);
+        Hints.Add("You can change the way you move Captain Oil from the menu");
+        Hints.Add("Stuck on a hard level? Get some Super Ninjas to help!");
+        Hints.Add("Super Ninjas and removing Ads can be purchased from the store");
+        Hints.Add("You need at least one star to pass a level");
+        Hints.Add("You need 8 stars to open each special level");
+        Hints.Add("Levels 5, 10, 15, 20, 25 and 30 are time based! Make sure you're fast.");
+        Hints.Add("You need 6 tokens to unlock a new world");
+        Hints.Add("You collect one token each time you finish a special level");
 
         // Random.Range with int arguments leaves out the upper bound, so i always falls in
         // 0..Count-1.

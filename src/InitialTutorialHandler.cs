@@ -30,17 +30,11 @@ public class InitialTutorialHandler : MonoBehaviour
 	{
 		TutorialMessages = new List<string>();
 
-		string t1 = "Use the arrows to move left and right";
-		string t2 = "Tap anywhere to shoot the ball";
-		string t3 = "Collect all the Oils and Fill the Meter";
-		string t4 = "Careful not to run out of balls!";
-		string t5 = "Get Super Ninja's help!";
-
-		TutorialMessages.Add(t1);
-		TutorialMessages.Add(t2);
-		TutorialMessages.Add(t3);
-		TutorialMessages.Add(t4);
-		TutorialMessages.Add(t5);
+		TutorialMessages.Add("Use the arrows to move left and right");
+		TutorialMessages.Add("Tap anywhere to shoot the ball");
+		TutorialMessages.Add("Collect all the Oils and Fill the Meter");
+		TutorialMessages.Add("Careful not to run out of balls!");
+		TutorialMessages.Add("Get Super Ninja's help!");
 
 		tutorialText.text = TutorialMessages[currentTutorial];
 

@@ -40,9 +40,6 @@ public class LaserBlock : BlockInfo {
 		controller = EntityController.GetInstance ();
 
 		block = this.gameObject.GetComponent<OrientedBlock> ();
-		int x = block.x;
-		int y = block.y;
-		int z = 0;
 
 		//direction laser is facing
 		switch (this.laserRotation) {
@@ -83,9 +80,6 @@ public class LaserBlock : BlockInfo {
 	{
 		//shooting the raycast
 		RaycastHit hit;
-		int x = block.x;
-		int y = block.y;
-		int z = 0;
 		Vector3 playerPos = this.transform.position;
 		if (MovingLeft != 0 && MovingRight != 0) {
 			playerPos = child.transform.position;

@@ -17,12 +17,12 @@ public class SpikeBlock : BlockInfo {
     protected override void Start()
     {
         child = transform.GetChild(0).gameObject;
-        BoxCollider bColider = gameObject.GetComponent<BoxCollider>();
+        BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
     
         // Half-height collider moved down by 0.25, so it covers the lower half of the tile. It is
         // set before the rotation and turns with the spikes.
-        bColider.size = new Vector3(1.0f, 0.5f, 1.0f);
-        bColider.center = new Vector3(0.0f, -0.25f, 0.0f);
+        boxCollider.size = new Vector3(1.0f, 0.5f, 1.0f);
+        boxCollider.center = new Vector3(0.0f, -0.25f, 0.0f);
 
         // Rotation is about Z in degrees: Down is 180, Left 90, Right 270.
         switch (spikeRotation)
