@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J9 achievements unlocked by the counters, J6/J9 the star tiers, J10 the banner.
+    // Achievements unlocked by the counters, the star tiers and the banner.
     public class AchievementTests : PlayTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J16: each block kind's reaction, from the ball's contact or the block's own loop.
+    // Each block kind's reaction, from the ball's contact or the block's own loop.
     public class BlockReactionTests : PlayTest
     {
         LevelScene scene;

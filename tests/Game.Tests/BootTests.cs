@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J1 boot and J2 database install and upgrade.
+    // Boot, and the database install and upgrade.
     public class BootTests : PlayTest
     {
         GameObject background;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J17: the boss of level 15 walks its waypoints back and forth and takes three hits.
+    // The boss of level 15 walks its waypoints back and forth and takes three hits.
     public class BossTests : GameTest
     {
         static readonly Vector3[] points = { new Vector3(0, 10, 0), new Vector3(3, 10, 0), new Vector3(3, 7, 0) };

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J2: CopyDBFile installs the bundled database and merges a newer one, keeping progress.
+    // CopyDBFile installs the bundled database and merges a newer one, keeping progress.
     public class DatabaseInstallTests : GameTest
     {
         readonly string bundled;

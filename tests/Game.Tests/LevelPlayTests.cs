@@ -49,7 +49,7 @@ namespace Game.Tests
         }
     }
 
-    // J11 map build, J12 moving blocks, J15 oil and the level result.
+    // The map build, moving blocks, oil and the level result.
     public class LevelPlayTests : LevelTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J3: SQLiteManager gives the library's block and ball prefabs what the database says.
+    // SQLiteManager gives the library's block and ball prefabs what the database says.
     public class LibraryTests : PlayTest
     {
         BlockLibrary blocks;

@@ -41,7 +41,7 @@ namespace Game.Tests
         protected static string BannerText() { return Banner() ? Banner().GetComponentsInChildren<UILabel>()[0].text : null; }
     }
 
-    // J4 settings, J5 catalogues, J6 level progress, J7 tokens and ninjas, J8 purchases.
+    // Settings, catalogues, level progress, tokens and ninjas, purchases.
     public class ProgressTests : PlayTest
     {
         GameManager Restart()

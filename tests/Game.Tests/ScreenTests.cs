@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J18 tokens screen, J19 tutorial and hints, J20 level select and theme.
+    // The tokens screen, the tutorial and hints, level select and the theme.
     public class ScreenTests : GameTest
     {
         TokensManager tokens;

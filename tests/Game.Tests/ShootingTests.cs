@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J13 shuttle, J14 shooting and reloading.
+    // The shuttle, shooting and reloading.
     public class ShootingTests : LevelTest
     {
         // One frame, one physics step: how far the shuttle moved.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // J21 sound and J22 effects.
+    // Sound and effects.
     public class SoundAndEffectsTests : GameTest
     {
         readonly List<AudioClip> clips = new List<AudioClip> { new AudioClip(), new AudioClip() };
