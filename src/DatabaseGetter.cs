@@ -512,8 +512,7 @@ public class DatabaseGetter
                 wInfo.worldID = qr2.GetInteger("WorldID");
                 wInfo.worldName = qr2.GetString("Name");
                 wInfo.iconName = qr2.GetString("Icon");
-                // isLocked is filled from the Unlocked column, so 1 here means unlocked.
-                wInfo.isLocked = qr2.GetInteger("Unlocked");
+                wInfo.unlocked = qr2.GetInteger("Unlocked");
                 wInfo.starsToUnlock = qr2.GetInteger("StarsToUnlock");
                 wInfo.order = qr2.GetInteger("WOrder");
                 wInfo.token = qr2.GetInteger("Token");

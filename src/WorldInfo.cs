@@ -6,7 +6,7 @@ public class WorldInfo
 	public int worldID;
 	public string worldName;
 	public string iconName;
-	public int isLocked;
+	public int unlocked;
 	public int starsToUnlock;
 	public int order;
 	public int token;

@@ -49,7 +49,7 @@ Console.WriteLine("Scene: " + Application.loadedLevelName + ", data: " + Applica
 Console.WriteLine("Launch: " + PlayerPrefs.GetInt("Played_Game"));
 foreach (WorldInfo world in game.wrldManager.worlds)
     Console.WriteLine("World " + world.worldID + " " + world.worldName + ": " + game.lvlManager.getLevelsByWorldID(world.worldID).Count
-        + " levels, " + (world.isLocked == 1 ? "unlocked" : "locked"));
+        + " levels, " + (world.unlocked == 1 ? "unlocked" : "locked"));
 Console.WriteLine("Levels: " + game.lvlManager.levels.Count + ", unlocked: " + game.lvlManager.levels.FindAll(l => l.unlocked == 1).Count);
 Console.WriteLine("Sound: " + (game.GetAudioSettings() ? "on" : "off") + ", controls: " + game.GetControlsType() + ", language: " + game.GetLanguage());
 

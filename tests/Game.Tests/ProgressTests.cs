@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Equal(2, game.lvlManager.getTutorialIDByLevelID(3));
             Assert.Equal(3, game.lvlManager.getWorldIDByID(61));
             WorldInfo world = game.wrldManager.getWorldByName("Desert");
-            Assert.Equal(new object[] { 2, "world2", 0, 6, 2 }, new object[] { world.worldID, world.iconName, world.isLocked, world.starsToUnlock, world.order });
+            Assert.Equal(new object[] { 2, "world2", 0, 6, 2 }, new object[] { world.worldID, world.iconName, world.unlocked, world.starsToUnlock, world.order });
             var collectables = new CollectablesManager();
             Assert.Equal(2, collectables.getCollectablesByWorldID(1).Count);
             Assert.Equal("Cactus Flower", collectables.getCollectablesByLevelID(35)[0].collectableName);
